@@ -1,0 +1,17 @@
+public abstract class EquippableItem : Item
+{
+    public EquippableItem(ItemType itemTypeToSet)
+    {
+        itemTypes.Add(itemTypeToSet);
+    }
+
+    public virtual void OnEquip()
+    {
+
+    }
+
+    public virtual void OnUnequip()
+    {
+
+    }
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class MeshGenerator
+{
+    public static Mesh GenerateChunkMesh(int offsetZ, int offsetX,
+        int mapSize, System.Random random,
+        WorldGenerator.GeneratorProperties proparties, float[,] noiseMapFlat, float[,] noiseMapMountain,
+        AnimationCurve terrainCurve, float radiusFromSpawnNoMountains)
+    {
+        int numbOfVertsPerLine = mapSize + 1;
+        var triangles = new int[mapSize * mapSize * 6 * 2];
+        Vector3[] vertices = new Vector3[numbOfVertsPerLine * numbOfVertsPerLine];
+
+        int i = 0;
+        int j = 0;
+
+        float offsetXStart = ((mapSize * proparties.tileSize) / (-2));
+        float offsetZStart = ((mapSize * proparties.tileSize) / (-2));
+
+        var mapCentre = new Vector2(proparties.mapSize / 2, proparties.mapSize / 2);
+        float spawnSafeSpaceFromObjectsSqrDistance = Mathf.Pow(radiusFromSpawnNoMountains, 2);
+        for (int z = 0; z < numbOfVertsPerLine; z++)
+        {
+            float sqrPowZDistance = Mathf.Pow(z - mapCentre.y, 2);
+            for (int x = 0; x < numbOfVertsPerLine; x++)
+            {
+                float randomOffsetZ = proparties.tileMaxOffset != 0 ? (float)random.Next((int)(-proparties.tileMaxOffset * 10000), (int)(proparties.tileMaxOffset * 10000)) / 10000 : 0;
+                float randomOffsetX = proparties.tileMaxOffset != 0 ? (float)random.Next((int)(-proparties.tileMaxOffset * 10000), (int)(proparties.tileMaxOffset * 10000)) / 10000 : 0;
+
+                float yPosition = proparties.yMaxMountain * terrainCurve.Evaluate(noiseMapMountain[z + offsetZ, x + offsetX]);
+                if (yPosition == 0 || !proparties.enableMountains ||
+                    sqrPowZDistance + Mathf.Pow(x - mapCentre.x, 2) < spawnSafeSpaceFromObjectsSqrDistance)
+                {
+                    yPosition = noiseMapFlat[z + offsetZ, x + offsetX] * proparties.yMaxFlatTerrain;
+                }
+
+                vertices[i] = new Vector3(offsetXStart +
+                                              x * proparties.tileSize + randomOffsetX,
+                                          yPosition,
+                                          offsetZStart +
+                                              z * proparties.tileSize + randomOffsetZ);
+                if (z < mapSize && x < mapSize)
+                {
+                    triangles[j] = i;
+                    triangles[j + 1] = i + numbOfVertsPerLine;
+                    triangles[j + 2] = i + numbOfVertsPerLine + 1;
+                    triangles[j + 3] = i;
+                    triangles[j + 4] = i + numbOfVertsPerLine + 1;
+                    triangles[j + 5] = i + 1;
+                    j += 6;
+                }
+                i++;
+            }
+        }
+
+        Mesh mesh = new Mesh();
+        mesh.name = "ChunkMesh[" + offsetZ + "," + offsetX + "]";
+        mesh.vertices = vertices;
+        mesh.triangles = triangles;
+        mesh.RecalculateNormals();
+        return mesh;
+    }
+}

@@ -1,4 +1,3 @@
-using GameSystem;
 using UnityEngine;
 
 [RequireComponent(typeof(Item))]
@@ -33,8 +32,8 @@ public class PlaceInHandWhenSelected : MonoBehaviour
         rotationBeforeInHand = transform.localRotation;
         transform.localPosition = positionWhenInHand;
         transform.localRotation = Quaternion.Euler(rotationWhenInHand);
-        GameSystem.GameSystem.instance.SetPlayerAnimationPack(animationSetType);
-        GameSystem.GameSystem.instance.localPlayer.SetAnimatorTrigger(onPutInHandAnimationTrigger);
+        GameSystem.instance.SetPlayerAnimationPack(animationSetType);
+        GameSystem.instance.localPlayer.SetAnimatorTrigger(onPutInHandAnimationTrigger);
         gameObject.SetActive(true);
     }
 
@@ -43,7 +42,7 @@ public class PlaceInHandWhenSelected : MonoBehaviour
         transform.localPosition = positionBeforeInHand;
         transform.localRotation = rotationBeforeInHand;
         transform.parent = null;
-        GameSystem.GameSystem.instance.SetPlayerAnimationPack(GameSystem.AnimationSetType.DefaultAnimations);
+        GameSystem.instance.SetPlayerAnimationPack(GameSystem.AnimationSetType.DefaultAnimations);
         gameObject.SetActive(false);
     }
 }

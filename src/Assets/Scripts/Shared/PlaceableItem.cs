@@ -1,5 +1,4 @@
 using System;
-using GameSystem;
 using UnityEngine;
 
 /// <summary>

@@ -41,7 +41,7 @@ public class ToolItem : MonoBehaviour
             
             if (destroyableObject)
             {
-                if (toolType == destroyableObject.destroyableType || destroyableObject.destroyableType == DestroyableObject.DestroyableType.Nothing)
+                if (toolType == destroyableObject.destroyableType || destroyableObject.destroyableType == DestroyableObject.DestroyableType.Any)
                 {
                     player.SetAnimatorTrigger(animationTriggerOnUse);
                     destroyableObject.TakeDamage(damage, true);

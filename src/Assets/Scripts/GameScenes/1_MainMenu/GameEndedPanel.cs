@@ -1,4 +1,3 @@
-using GameOver;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;

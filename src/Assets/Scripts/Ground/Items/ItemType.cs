@@ -1,0 +1,9 @@
+public enum ItemType
+{
+    Armor,
+    Boots,
+    Special,
+    Food,
+    Cookable,
+    Fuel
+}

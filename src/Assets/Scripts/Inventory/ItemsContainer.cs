@@ -1,0 +1,132 @@
+using UnityEngine;
+
+public class ItemsContainer : MonoBehaviour
+{
+    public Item[] items;
+    public SlotsHolder itemSlotsHolder;
+
+    public void OpenContainer(bool open)
+    {
+        itemSlotsHolder.gameObject.SetActive(open);
+        if (open)
+        {
+            for (int i = 0; i < items.Length; i++)
+            {
+                ItemSlot slot = itemSlotsHolder.GetSlot(i);
+                slot.Id = i;
+                slot.itemsContainer = this;
+                slot.SetItem(items[i]);
+            }
+        }
+    }
+
+    public bool AddItem(Item item, bool updateSlots = true)
+    {
+        if (!CanAddItem(item.Id, item.ItemCountMax, item.itemCount))
+        {
+            return false;
+        }
+
+        for (int i = 0; i < items.Length && item.itemCount > 0; i++)
+        {
+            if (items[i] && items[i].Id == item.Id && items[i].itemCount < item.ItemCountMax)
+            {
+                int moved = Mathf.Min(item.ItemCountMax - items[i].itemCount, item.itemCount);
+                items[i].itemCount += moved;
+                item.itemCount -= moved;
+                if (updateSlots)
+                {
+                    UpdateItemSlot(i);
+                }
+            }
+        }
+
+        if (item.itemCount == 0)
+        {
+            Destroy(item.gameObject);
+            return true;
+        }
+
+        int index = System.Array.FindIndex(items, stored => !stored);
+        items[index] = item;
+        item.gameObject.SetActive(false);
+        if (updateSlots)
+        {
+            UpdateItemSlot(index);
+        }
+        return true;
+    }
+
+    public bool CanAddItem(int id, int countMax, int count)
+    {
+        int room = 0;
+        foreach (Item stored in items)
+        {
+            if (!stored)
+            {
+                room += countMax;
+            }
+            else if (stored.Id == id)
+            {
+                room += Mathf.Max(countMax - stored.itemCount, 0);
+            }
+        }
+        return room >= count;
+    }
+
+    public Item FindFirstItemByType(ItemType type, out int index)
+    {
+        index = System.Array.FindIndex(items, stored => stored && stored.itemTypes.Contains(type));
+        return index < 0 ? null : items[index];
+    }
+
+    public void DecreaseSelectedItemCount(int index, bool updateSlot)
+    {
+        items[index].DecreaseItemCount();
+        if (items[index].itemCount <= 0)
+        {
+            items[index] = null;
+        }
+        if (updateSlot)
+        {
+            UpdateItemSlot(index);
+        }
+    }
+
+    public void UpdateItemSlot(int index)
+    {
+        itemSlotsHolder.GetSlot(index).SetItem(items[index]);
+    }
+
+    public int ItemCount(int id)
+    {
+        int count = 0;
+        foreach (Item stored in items)
+        {
+            if (stored && stored.Id == id)
+            {
+                count += stored.itemCount;
+            }
+        }
+        return count;
+    }
+
+    public void RemoveItem(int id, int amount)
+    {
+        for (int i = 0; i < items.Length && amount > 0; i++)
+        {
+            if (items[i] && items[i].Id == id)
+            {
+                int taken = Mathf.Min(items[i].itemCount, amount);
+                items[i].itemCount -= taken;
+                amount -= taken;
+                if (items[i].itemCount == 0)
+                {
+                    Destroy(items[i].gameObject);
+                    items[i] = null;
+                }
+                UpdateItemSlot(i);
+            }
+        }
+    }
+}

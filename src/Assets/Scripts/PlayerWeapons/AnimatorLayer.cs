@@ -1,0 +1,5 @@
+public enum AnimatorLayer
+{
+    BaseLayer,
+    WeaponsUsage
+}

@@ -1,0 +1,7 @@
+public enum Direction
+{
+    N,
+    E,
+    S,
+    W
+}

@@ -1,0 +1,6 @@
+public enum TreeLeavesShape
+{
+    Round,
+    Tear,
+    Flat
+}

@@ -39,20 +39,20 @@ namespace UnityEngine
 
         public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
 
-        // Bounds of a local box (center, size) after the transform's TransformPoint.
+        // Bounds of the 8 corners of a local box (center, size) after the transform's TransformPoint;
+        // the transform is affine, so the world centre and the three transformed half-edges give the same box.
         internal Bounds WorldBox(Vector3 localCenter, Vector3 localSize)
         {
             Vector3 e = localSize * 0.5f;
-            Bounds b = new Bounds(transform.TransformPoint(localCenter - e), Vector3.zero);
-            for (int i = 1; i < 8; i++)
-            {
-                Vector3 corner = new Vector3(
-                    (i & 1) != 0 ? localCenter.x + e.x : localCenter.x - e.x,
-                    (i & 2) != 0 ? localCenter.y + e.y : localCenter.y - e.y,
-                    (i & 4) != 0 ? localCenter.z + e.z : localCenter.z - e.z);
-                b.Encapsulate(transform.TransformPoint(corner));
-            }
-            return b;
+            Vector3 c = transform.TransformPoint(localCenter);
+            Vector3 ax = transform.TransformPoint(localCenter + new Vector3(e.x, 0f, 0f)) - c;
+            Vector3 ay = transform.TransformPoint(localCenter + new Vector3(0f, e.y, 0f)) - c;
+            Vector3 az = transform.TransformPoint(localCenter + new Vector3(0f, 0f, e.z)) - c;
+            Vector3 extents = new Vector3(
+                Mathf.Abs(ax.x) + Mathf.Abs(ay.x) + Mathf.Abs(az.x),
+                Mathf.Abs(ax.y) + Mathf.Abs(ay.y) + Mathf.Abs(az.y),
+                Mathf.Abs(ax.z) + Mathf.Abs(ay.z) + Mathf.Abs(az.z));
+            return new Bounds(c, extents * 2f);
         }
 
         // False for a collider that can never touch anything (a MeshCollider without a mesh).
@@ -159,6 +159,11 @@ namespace UnityEngine
                 if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
                 currentVelocity = v;
                 transform.position += v * dt;
+                if (v.y < 0f && Physics.Supports(this))
+                {
+                    transform.position -= new Vector3(0f, v.y * dt, 0f);
+                    currentVelocity.y = 0f;
+                }
             }
             pendingAcceleration = Vector3.zero;
             pendingVelocityChange = Vector3.zero;
@@ -313,8 +318,33 @@ namespace UnityEngine
             return new Vector3(0f, 0f, Mathf.Sign(d.z));
         }
 
+        // A falling body rests on the static, solid colliders it touches.
+        internal static bool Supports(Rigidbody body)
+        {
+            foreach (Collider own in body.GetComponentsInChildren<Collider>())
+            {
+                if (own.isTrigger || !own.enabled || !own.HasShape)
+                {
+                    continue;
+                }
+                foreach (Collider other in colliders)
+                {
+                    if (!other.isTrigger && other.enabled && other.HasShape && other.attachedRigidbody == null
+                        && !ignored.Contains(new Pair(own, other)) && own.bounds.Intersects(other.bounds))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
         internal static void Simulate(float dt)
         {
+            if (ignored.Count > 0)
+            {
+                ignored.RemoveWhere(p => p.a == null || p.b == null);
+            }
             bodies.Clear();
             colliders.Clear();
             foreach (GameObject go in Engine.SceneObjects)

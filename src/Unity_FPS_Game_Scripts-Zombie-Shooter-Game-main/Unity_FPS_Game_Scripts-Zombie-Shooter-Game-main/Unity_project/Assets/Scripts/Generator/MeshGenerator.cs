@@ -8,7 +8,7 @@ public class MeshGenerator
         AnimationCurve terrainCurve, float radiusFromSpawnNoMountains)
     {
         int numbOfVertsPerLine = mapSize + 1;
-        var triangles = new int[mapSize * mapSize * 6 * 2];
+        var triangles = new int[mapSize * mapSize * 6];
         Vector3[] vertices = new Vector3[numbOfVertsPerLine * numbOfVertsPerLine];
 
         int i = 0;

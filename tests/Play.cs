@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the example's scenes and plays the example's commands, as a player would.
+public static class Play
+{
+    public static void Start(int scene, bool freshSettings = true)
+    {
+        Engine.Reset();
+        if (freshSettings)
+        {
+            PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), $"prefs-{Guid.NewGuid()}.txt");
+        }
+        Scenes.Register();
+        Engine.LoadScene(scene);
+    }
+
+    public static string Do(params string[] lines) => string.Concat(lines.Select(Program.Execute));
+
+    public static GameObject Find(string name) => Program.Find(name);
+
+    public static T Find<T>(string name) => Find(name).GetComponent<T>();
+
+    // A copy of an item prefab from the game's database, as the game makes one.
+    public static Item NewItem(string name, int count = 1)
+    {
+        Item item = UnityEngine.Object.Instantiate(ItemsDatabase.instance.items.First(i => i.name == name));
+        item.itemCount = count;
+        return item;
+    }
+}

@@ -25,7 +25,7 @@ public static partial class GameScene
         potionItem = ItemPrefab<Item>("HealthPotion", 4, 3);
         potionItem.gameObject.AddComponent<HealthPotion>().healValue = 5f;
         HeldIn(potionItem, Hand.Right, AnimationSet.DefaultAnimations);
-        ItemPart("PotionSprite", potionItem.transform, new Vector3(0f, 0.6f, 0f)).AddComponent<SpriteFaceCamera>().sprite = potionItem.Icon;
+        ChildAt("PotionSprite", potionItem.transform, new Vector3(0f, 0.6f, 0f)).AddComponent<SpriteFaceCamera>().sprite = potionItem.Icon;
 
         armorItem = ItemPrefab<ArmorItem>("Armor", 5, 1);
         ((ArmorItem)armorItem).damageReduction = 0.25f;
@@ -36,7 +36,7 @@ public static partial class GameScene
 
         swordItem = ItemPrefab<Item>("Sword", 9, 1);
         var melee = Weapon<MeleeWeaponItem>(swordItem, 2f, "Attack");
-        GameObject blade = ItemPart("Blade", swordItem.transform, new Vector3(0f, 0f, 0.6f));
+        GameObject blade = ChildAt("Blade", swordItem.transform, new Vector3(0f, 0f, 0.6f));
         melee.damageCollider = Box(blade, new Vector3(0.2f, 0.2f, 1.2f), Vector3.zero, true);
         var hit = blade.AddComponent<MakeDamageOnHit>();
         hit.playerTarget = false;
@@ -59,8 +59,8 @@ public static partial class GameScene
         bowItem = ItemPrefab<Item>("Bow", 10, 1);
         var range = Weapon<RangeWeaponItem>(bowItem, 1f, "Shoot");
         range.projectileToSpawn = arrowPrefab;
-        range.spawnProjectilePoint = ItemPart("ArrowPoint", bowItem.transform, new Vector3(0f, 0f, 0.5f));
-        bowItem.gameObject.AddComponent<BowController>().bowStringObject = ItemPart("String", bowItem.transform, new Vector3(0f, 0f, -0.1f));
+        range.spawnProjectilePoint = ChildAt("ArrowPoint", bowItem.transform, new Vector3(0f, 0f, 0.5f));
+        bowItem.gameObject.AddComponent<BowController>().bowStringObject = ChildAt("String", bowItem.transform, new Vector3(0f, 0f, -0.1f));
         HeldIn(bowItem, Hand.Left, AnimationSet.BowAnimations);
 
         campfireItem = ItemPrefab<Item>("Campfire", 11, 3);
@@ -70,11 +70,11 @@ public static partial class GameScene
         var placeable = fire.GetComponent<PlaceableItem>();
         placeable.state = PlaceableItem.PlaceableItemState.OnGround;
         fire.transform.localScale = Vector3.one * placeable.scaleWhenOnGround;
-        campfire.fireParticles = ItemPart("Fire", fire.transform, new Vector3(0f, 0.3f, 0f)).AddComponent<ParticleSystem>();
-        campfire.fireLight = ItemPart("FireLight", fire.transform, Vector3.up).AddComponent<Light>();
-        campfire.containerToCook = Container(ItemPart("ToCook", fire.transform, Vector3.zero), 2);
-        campfire.containerCooked = Container(ItemPart("Cooked", fire.transform, Vector3.zero), 2);
-        campfire.containerFuelToAdd = Container(ItemPart("FuelToAdd", fire.transform, Vector3.zero), 2);
+        campfire.fireParticles = ChildAt("Fire", fire.transform, new Vector3(0f, 0.3f, 0f)).AddComponent<ParticleSystem>();
+        campfire.fireLight = ChildAt("FireLight", fire.transform, Vector3.up).AddComponent<Light>();
+        campfire.containerToCook = Container(ChildAt("ToCook", fire.transform, Vector3.zero), 2);
+        campfire.containerCooked = Container(ChildAt("Cooked", fire.transform, Vector3.zero), 2);
+        campfire.containerFuelToAdd = Container(ChildAt("FuelToAdd", fire.transform, Vector3.zero), 2);
         campfire.campfireFuel = new CampfireFuel { fuelMax = 10, fuelConsumeTime = 1f, containerFuelToAdd = campfire.containerFuelToAdd };
         campfire.campfireCooking = new CampfireCooking { containerToCook = campfire.containerToCook, containerCooked = campfire.containerCooked };
 
@@ -141,7 +141,7 @@ public static partial class GameScene
         held.rotationWhenInHand = new Vector3(10f, 0f, 0f);
     }
 
-    private static GameObject ItemPart(string name, Transform parent, Vector3 localPosition)
+    private static GameObject ChildAt(string name, Transform parent, Vector3 localPosition)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
@@ -179,8 +179,8 @@ public static partial class GameScene
         var go = new GameObject("Player");
         go.transform.position = new Vector3(3f, 0f, -3f);
         player = go.AddComponent<Player>();
-        player.playerHandRight = ItemPart("HandRight", go.transform, new Vector3(0.4f, 1f, 0.3f));
-        player.playerHandLeft = ItemPart("HandLeft", go.transform, new Vector3(-0.4f, 1f, 0.3f));
+        player.playerHandRight = ChildAt("HandRight", go.transform, new Vector3(0.4f, 1f, 0.3f));
+        player.playerHandLeft = ChildAt("HandLeft", go.transform, new Vector3(-0.4f, 1f, 0.3f));
         var stats = go.AddComponent<PlayerStats>();
         stats.hp = 10f;
         stats.maxHp = 10f;

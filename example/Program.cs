@@ -13,7 +13,7 @@ public static class Program
     public static void Main()
     {
         Scenes.Register();
-        Engine.LoadScene(0);
+        Load(0);
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
         {
@@ -84,7 +84,7 @@ public static class Program
                 case "tree":
                     return Tree(words.Length > 1 ? int.Parse(words[1]) : 1);
                 case "scene":
-                    Engine.LoadScene(int.Parse(words[1]));
+                    Load(int.Parse(words[1]));
                     return "";
                 case "quit":
                     return null;
@@ -96,6 +96,13 @@ public static class Program
             Console.Error.WriteLine($"cannot read: {line}");
         }
         return "";
+    }
+
+    // Loads a scene and runs its first frame, the one the player first sees.
+    public static void Load(int scene)
+    {
+        Engine.LoadScene(scene);
+        Engine.Step();
     }
 
     public static GameObject Find(string name)
@@ -168,7 +175,7 @@ public static class Program
     public static string Tree(int depth)
     {
         var text = new StringBuilder();
-        foreach (GameObject go in Engine.SceneObjects.Where(go => go.transform.parent == null && !(go.transform is RectTransform)).ToList())
+        foreach (GameObject go in Engine.SceneObjects.Where(go => go.transform.parent == null).ToList())
         {
             TreeLine(go.transform, 0, depth, text);
         }

@@ -17,7 +17,7 @@ public static class Play
             PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), $"prefs-{Guid.NewGuid()}.txt");
         }
         Scenes.Register();
-        Engine.LoadScene(scene);
+        Program.Load(scene);
     }
 
     public static string Do(params string[] lines) => string.Concat(lines.Select(Program.Execute));

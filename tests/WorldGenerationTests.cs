@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldGenerationTests
+{
+    private static List<Vector3> Positions(string group) =>
+        Play.Find("World").transform.Cast<Transform>().Where(t => t.name == group)
+            .SelectMany(t => t.Cast<Transform>()).Select(t => t.position).ToList();
+
+    private static float Flat(Vector3 p) => new Vector2(p.x, p.z).magnitude;
+
+    [Fact]
+    public void TheGameSceneGeneratesASeededWorldAroundAFreeCentre()
+    {
+        Play.Start(1);
+        Assert.Equal(25, Play.Find("Chunks").transform.childCount);
+        List<Vector3> trees = Positions("Trees");
+        List<Vector3> objects = Positions("Biome[Forest]Objects").Concat(Positions("Biome[Plains]Objects")).Concat(Positions("NonBiomeObjects")).ToList();
+        Assert.NotEmpty(trees);
+        Assert.NotEmpty(objects);
+        Assert.All(trees.Concat(objects), p => Assert.True(Flat(p) > 8f));
+        Assert.All(Positions("Enemies"), p => Assert.True(Flat(p) > 14f));
+        Assert.Equal(new[] { "(0, 23)", "(23, 0)", "(0, -23)", "(-23, 0)" },
+            Play.Find("World").transform.Cast<Transform>().Where(t => t.GetComponent<SpawningPlatform>()).Select(t => $"({t.position.x}, {t.position.z})"));
+        Assert.True(Play.Find("World").GetComponent<UnityEngine.AI.NavMeshSurface>().built);
+
+        Play.Start(1);
+        Assert.Equal(trees, Positions("Trees"));
+
+        WorldGenerator generator = Play.Find("World").GetComponent<WorldGenerator>();
+        generator.seed = 7;
+        generator.GenerateWorld();
+        Engine.Step();
+        Assert.NotEqual(trees, Positions("Trees"));
+    }
+
+    [Fact]
+    public void ValidationClampsTheGeneratorsSettings()
+    {
+        WorldGenerator generator = null;
+        Engine.Reset();
+        Engine.Build(() =>
+        {
+            generator = new GameObject("World").AddComponent<WorldGenerator>();
+            generator.chunkSize = 25;
+            generator.properties = new WorldGenerator.GeneratorProperties { mapSize = 30 };
+            generator.terrainCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 0f), new Keyframe(1f, 1f));
+            var trees = new List<WorldGenerator.Biome.BiomeTreeProperties>
+            {
+                new WorldGenerator.Biome.BiomeTreeProperties { treesPerOneField = 0.4f },
+                new WorldGenerator.Biome.BiomeTreeProperties { treesPerOneField = 0.3f },
+            };
+            generator.biomes = new[] { new WorldGenerator.Biome { biomeTrees = trees } };
+        });
+
+        Assert.Equal(20, generator.chunkSize);
+        Assert.Equal(60, generator.properties.mapSize);
+        Assert.NotEqual(-1, generator.seed);
+        Assert.Equal(0.5f, generator.biomes[0].biomeTrees.Sum(t => t.treesPerOneField), 3);
+        Assert.InRange(generator.GetTerrainMaxHeightToPlaceTree(), 0.5f, 0.6f);
+    }
+
+    [Fact]
+    public void TreePropertiesValidationKeepsRangesInOrder()
+    {
+        var tree = ScriptableObject.CreateInstance<TreeProperties>();
+        tree.numbOfBranchesMin = 3;
+        tree.numbOfBranchesMax = 1;
+        tree.beginBranchesAtPart = 6;
+        tree.endBranchesAtPart = 2;
+        tree.trunkParts = 4;
+        tree.widthBegin = 0.2f;
+        tree.widthEnd = 0.5f;
+        tree.branchPartLength.min = -5f;
+        tree.branchPartLength.max = 20f;
+
+        tree.OnValidate();
+
+        Assert.Equal(3, tree.numbOfBranchesMax);
+        Assert.Equal((4, 6), (tree.beginBranchesAtPart, tree.endBranchesAtPart));
+        Assert.Equal(0.2f, tree.widthEnd);
+        Assert.Equal((0f, 10f), (tree.branchPartLength.min, tree.branchPartLength.max));
+        Assert.Equal(10f, tree.branchPartLength.Lerp(float.NaN));
+    }
+
+    [Fact]
+    public void ATreeGrowsBetweenItsMinimumAndMaximumBranches()
+    {
+        Engine.Reset();
+        var properties = ScriptableObject.CreateInstance<TreeProperties>();
+        properties.trunkParts = 3;
+        properties.beginBranchesAtPart = 2;
+        properties.endBranchesAtPart = 2;
+        properties.numbOfBranchesMin = 2;
+        properties.numbOfBranchesMax = 4;
+        properties.chanceToCreateBranchPastMin = 0.5f;
+        properties.OnValidate();
+
+        for (int seed = 0; seed < 5; seed++)
+        {
+            GameObject tree = TreeGenerator.CreateTree(properties, new System.Random(seed), new Material());
+            Assert.InRange(tree.transform.Cast<Transform>().Count(t => t.name == "Branch"), 2, 4);
+        }
+    }
+}

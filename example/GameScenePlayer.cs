@@ -222,10 +222,10 @@ public static partial class GameScene
         Transform hud = Ui.Panel("HUD", canvas, 200f, 990f, 360f, 160f).transform;
         var playerDisplay = hud.gameObject.AddComponent<PlayerStatsDisplay>();
         playerDisplay.healthText = Ui.TextPro("PlayerHealthText", hud, 200f, 1040f);
-        playerDisplay.healthBarRed = Ui.Panel("PlayerHealthBar", hud, 200f, 1010f, 200f, 16f);
+        playerDisplay.healthBarRed = Bar("PlayerHealthBar", hud, 1010f);
         var buildingDisplay = hud.gameObject.AddComponent<MainBuildingUiDisplay>();
         buildingDisplay.healthText = Ui.TextPro("MainBuildingHealthText", hud, 200f, 970f);
-        buildingDisplay.healthBarRed = Ui.Panel("MainBuildingHealthBar", hud, 200f, 940f, 200f, 16f);
+        buildingDisplay.healthBarRed = Bar("MainBuildingHealthBar", hud, 940f);
         buildingDisplay.mainBuilding = mainBuilding;
 
         var waves = Ui.Panel("WavesPanel", canvas, 960f, 1020f, 400f, 80f).AddComponent<WavesPanel>();
@@ -243,6 +243,7 @@ public static partial class GameScene
         SlotsHolder equipmentSlots = SlotsOf("Equipment", canvas, "EquipmentSlot", 2, 1400f, 700f);
         inventory.itemsContainerEquipped = Container(equipmentSlots.gameObject, 2);
         inventory.itemsContainerEquipped.itemSlotsHolder = equipmentSlots;
+        inventory.itemsContainerEquipped.equipmentTypes = new[] { ItemType.Armor, ItemType.Boots };
         equipmentSlots.gameObject.SetActive(false);
 
         Image dragged = Ui.Image("DraggedItem", canvas, 960f, 540f);
@@ -307,6 +308,13 @@ public static partial class GameScene
         recipe.result = new ItemAmount { itemInfo = result, amount = 1 };
         recipe.materials = new List<ItemAmount> { new ItemAmount { itemInfo = material, amount = materialAmount } };
         return recipe;
+    }
+
+    private static GameObject Bar(string name, Transform parent, float y)
+    {
+        Image bar = Ui.Image(name, parent, 200f, y);
+        bar.color = Color.red;
+        return bar.gameObject;
     }
 
     private static SlotsHolder SlotsOf(string name, Transform parent, string slotName, int count, float x, float y)

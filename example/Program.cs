@@ -42,9 +42,7 @@ public static class Program
                     Engine.Run(Number(words[1]));
                     return "";
                 case "key":
-                    Input.SetKey(Key(words[1]), true);
-                    Engine.Step();
-                    Input.SetKey(Key(words[1]), false);
+                    Press(Key(words[1]));
                     return "";
                 case "hold":
                 case "release":
@@ -54,9 +52,7 @@ public static class Program
                     Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0f);
                     return "";
                 case "click":
-                    Input.SetKey(KeyCode.Mouse0, true);
-                    Engine.Step();
-                    Input.SetKey(KeyCode.Mouse0, false);
+                    Press(KeyCode.Mouse0);
                     return "";
                 case "scroll":
                     Input.mouseScrollDelta = new Vector2(0f, Number(words[1]));
@@ -96,6 +92,15 @@ public static class Program
             Console.Error.WriteLine($"cannot read: {line}");
         }
         return "";
+    }
+
+    // Holds the key for one frame, then lets go for one.
+    private static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
     }
 
     // Loads a scene and runs its first frame, the one the player first sees.

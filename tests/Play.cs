@@ -22,6 +22,13 @@ public static class Play
 
     public static string Do(params string[] lines) => string.Concat(lines.Select(Program.Execute));
 
+    // Holds the keys (e.g. "W D") for the given seconds, then lets go and lets the player stop.
+    public static string Walk(string keys, float seconds)
+    {
+        string[] held = keys.Split(' ');
+        return Do(held.Select(k => "hold " + k).Concat(new[] { $"wait {seconds}" }).Concat(held.Select(k => "release " + k)).Append("wait 0.1").ToArray());
+    }
+
     public static GameObject Find(string name) => Program.Find(name);
 
     public static T Find<T>(string name) => Find(name).GetComponent<T>();

@@ -82,6 +82,7 @@ public class Inventory : MonoBehaviour
             if(!inventoryOpened)
             {
                 SelectSlot(selectedItemSlot);
+                selectedItemToolbar = itemsContainer.items[selectedItemSlot];
             }
             else if (selectedItemToolbar)
             {
@@ -151,6 +152,35 @@ public class Inventory : MonoBehaviour
     public void RemoveItem()
     {
 
+    }
+
+    public void BeginDragSlot(ItemSlot slot)
+    {
+        if (inventoryOpened && slot.item && slot.itemsContainer)
+        {
+            draggedSlot = slot;
+            draggedItem.sprite = slot.item.Icon;
+            draggedItem.enabled = true;
+        }
+    }
+
+    public void DragSlot(Vector2 position)
+    {
+        draggedItem.transform.position = position;
+    }
+
+    public void EndDragSlot()
+    {
+        draggedSlot = null;
+        draggedItem.enabled = false;
+    }
+
+    public void DropOnSlot(ItemSlot slot)
+    {
+        if (draggedSlot && slot.itemsContainer)
+        {
+            draggedSlot.itemsContainer.MoveItem(draggedSlot.Id, slot.itemsContainer, slot.Id);
+        }
     }
 
     public void DecreaseSelectedItemCount()

@@ -41,4 +41,24 @@ public class ItemSlot : EventTrigger
     {
         mainImage.color = color;
     }
+
+    public override void OnBeginDrag(PointerEventData eventData)
+    {
+        GameSystem.instance.localPlayer.inventory.BeginDragSlot(this);
+    }
+
+    public override void OnDrag(PointerEventData eventData)
+    {
+        GameSystem.instance.localPlayer.inventory.DragSlot(eventData.position);
+    }
+
+    public override void OnEndDrag(PointerEventData eventData)
+    {
+        GameSystem.instance.localPlayer.inventory.EndDragSlot();
+    }
+
+    public override void OnDrop(PointerEventData eventData)
+    {
+        GameSystem.instance.localPlayer.inventory.DropOnSlot(this);
+    }
 }

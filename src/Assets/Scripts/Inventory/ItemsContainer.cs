@@ -4,6 +4,8 @@ public class ItemsContainer : MonoBehaviour
 {
     public Item[] items;
     public SlotsHolder itemSlotsHolder;
+    // equipment: the type each place takes; an item in such a place is worn
+    public ItemType[] equipmentTypes = new ItemType[0];
 
     public void OpenContainer(bool open)
     {
@@ -91,6 +93,51 @@ public class ItemsContainer : MonoBehaviour
         {
             UpdateItemSlot(index);
         }
+    }
+
+    // Moves the item at index onto the place targetIndex of target: stacks on the same Id up to the max, else swaps.
+    public void MoveItem(int index, ItemsContainer target, int targetIndex)
+    {
+        Item item = items[index];
+        Item other = target.items[targetIndex];
+        if (item == other || !target.Accepts(targetIndex, item) || !Accepts(index, other))
+        {
+            return;
+        }
+
+        if (other && other.Id == item.Id)
+        {
+            int moved = Mathf.Min(other.ItemCountMax - other.itemCount, item.itemCount);
+            other.itemCount += moved;
+            item.itemCount -= moved;
+            if (item.itemCount == 0)
+            {
+                Destroy(item.gameObject);
+                items[index] = null;
+            }
+        }
+        else
+        {
+            SetItem(index, other);
+            target.SetItem(targetIndex, item);
+        }
+        UpdateItemSlot(index);
+        target.UpdateItemSlot(targetIndex);
+    }
+
+    private bool Accepts(int index, Item item)
+    {
+        return !item || equipmentTypes.Length == 0 || item.itemTypes.Contains(equipmentTypes[index]);
+    }
+
+    private void SetItem(int index, Item item)
+    {
+        if (equipmentTypes.Length > 0)
+        {
+            (items[index] as EquippableItem)?.OnUnequip();
+            (item as EquippableItem)?.OnEquip();
+        }
+        items[index] = item;
     }
 
     public void UpdateItemSlot(int index)

@@ -129,11 +129,11 @@ public class PlaceableItem : MonoBehaviour
 
         if (!placeableItemPreview.canInteractWhenPlaced)
         {
-            interactiveObject.CanInteract = false;
+            placeableItemPreview.interactiveObject.CanInteract = false;
         }
         else
         {
-            interactiveObject.CanInteract = true;
+            placeableItemPreview.interactiveObject.CanInteract = true;
         }
 
         // disable Item container behaviour when is deployed

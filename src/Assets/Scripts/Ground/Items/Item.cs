@@ -33,6 +33,7 @@ public class Item : MonoBehaviour
         if (canPickUp && player.inventory.GetComponent<ItemsContainer>().CanAddItem(Id, ItemCountMax, itemCount))
         {
             player.inventory.AddItem(this);
+            GetComponent<InteractiveObject>().CanInteract = false;
         }
     }
 

@@ -3,9 +3,7 @@ namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus
     {
-        PathComplete,
-        PathPartial,
-        PathInvalid
+        PathComplete
     }
 
     public class NavMeshAgent : Behaviour
@@ -19,7 +17,6 @@ namespace UnityEngine.AI
 
         public Vector3 destination
         {
-            get { return m_HasPath ? m_Destination : transform.position; }
             set
             {
                 m_Destination = value;
@@ -28,29 +25,12 @@ namespace UnityEngine.AI
             }
         }
 
-        public float remainingDistance
-        {
-            get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; }
-        }
+        public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
 
-        public NavMeshPathStatus pathStatus
-        {
-            get { return NavMeshPathStatus.PathComplete; }
-        }
+        public NavMeshPathStatus pathStatus => NavMeshPathStatus.PathComplete;
 
-        public bool isStopped
-        {
-            get { return m_IsStopped; }
-            set { m_IsStopped = value; }
-        }
-
-        // ZombieMovementController calls Stop() when its target is within stoppingDistance and sets
-        // `destination` again whenever the target moves (or its attack ended), while the agent stays
-        // enabled; so the agent stays stopped until `destination` is set again.
-        public void Stop()
-        {
-            m_IsStopped = true;
-        }
+        // The agent stays stopped until `destination` is set again.
+        public void Stop() => m_IsStopped = true;
 
         public bool Warp(Vector3 newPosition)
         {
@@ -62,17 +42,11 @@ namespace UnityEngine.AI
         // Walks straight toward the destination and faces the walking direction in the xz plane.
         private void Update()
         {
-            if (!m_HasPath || m_IsStopped)
-            {
-                return;
-            }
+            if (!m_HasPath || m_IsStopped) return;
             Vector3 position = transform.position;
             Vector3 toTarget = m_Destination - position;
             float distance = toTarget.magnitude;
-            if (distance <= stoppingDistance || distance < 1e-5f)
-            {
-                return;
-            }
+            if (distance <= stoppingDistance || distance < 1e-5f) return;
             Vector3 direction = toTarget / distance;
             float step = Mathf.Min(speed * Time.deltaTime, distance - stoppingDistance);
             transform.position = position + direction * step;
@@ -86,22 +60,15 @@ namespace UnityEngine.AI
 
     public class NavMeshSurface : Behaviour
     {
-        private int m_BuildCount;
+        public bool built { get; private set; } // stand-in's own
 
-        public int buildCount => m_BuildCount; // stand-in's own
-        public bool built => m_BuildCount > 0; // stand-in's own
-
-        // Nothing to bake here: agents walk straight; the build is only counted.
-        public void BuildNavMesh()
-        {
-            m_BuildCount++;
-        }
+        // Nothing to bake here: agents walk straight.
+        public void BuildNavMesh() => built = true;
     }
 
     public class NavMeshObstacle : Behaviour
     {
         public float radius = 0.5f;
-        public bool carving;
     }
 
     public class NavMeshLink : Behaviour

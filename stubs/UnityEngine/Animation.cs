@@ -14,21 +14,16 @@ namespace UnityEngine
             {
                 layers.Add(new List<AnimatorState>());
             }
-            var state = new AnimatorState(name, length, loop);
             if (isDefault)
             {
                 layers[layer].ForEach(s => s.isDefault = false);
             }
-            state.isDefault = isDefault;
+            var state = new AnimatorState(name, length, loop) { isDefault = isDefault };
             layers[layer].Add(state);
             return state;
         }
 
-        internal AnimatorState DefaultState(int layer)
-        {
-            List<AnimatorState> states = layers[layer];
-            return states.Find(s => s.isDefault) ?? (states.Count > 0 ? states[0] : null);
-        }
+        internal AnimatorState DefaultState(int layer) => layers[layer].Find(s => s.isDefault) ?? (layers[layer].Count > 0 ? layers[layer][0] : null);
     }
 
     public class AnimatorState // stand-in's own
@@ -44,7 +39,7 @@ namespace UnityEngine
         internal AnimatorState(string name, float length, bool loop)
         {
             this.name = name;
-            this.nameHash = Animator.StringToHash(name);
+            nameHash = Animator.StringToHash(name);
             this.length = length;
             this.loop = loop;
         }
@@ -66,38 +61,24 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         private readonly string m_Name;
-        private readonly int m_Hash;
-        private readonly float m_NormalizedTime;
-        private readonly float m_Length;
 
-        internal AnimatorStateInfo(AnimatorState state, float time)
+        internal AnimatorStateInfo(AnimatorState state)
         {
             m_Name = state.name;
-            m_Hash = state.nameHash;
-            m_Length = state.length;
-            m_NormalizedTime = state.length > 0f ? time / state.length : 1f;
+            shortNameHash = state.nameHash;
         }
 
-        public int shortNameHash => m_Hash;
-        public float normalizedTime => m_NormalizedTime;
-        public float length => m_Length;
+        public int shortNameHash { get; }
 
         // Accepts the state's name or a "Layer.State" path.
-        public bool IsName(string name)
-        {
-            return m_Name != null && name != null && (name == m_Name || name.EndsWith("." + m_Name));
-        }
+        public bool IsName(string name) => m_Name != null && name != null && (name == m_Name || name.EndsWith("." + m_Name));
     }
 
     public class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-        {
-        }
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-        {
-        }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Animator : Behaviour
@@ -107,12 +88,11 @@ namespace UnityEngine
         private RuntimeAnimatorController m_Playing;
         private AnimatorState[] m_States = new AnimatorState[0];
         private float[] m_Times = new float[0];
-        private readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
-            get { return m_Controller; }
+            get => m_Controller;
             set
             {
                 m_Controller = value;
@@ -148,64 +128,28 @@ namespace UnityEngine
         // default state (its exit lets scripts react); the next SetBool(name, true) enters it again.
         public void SetBool(string name, bool value)
         {
-            m_Bools[StringToHash(name)] = value;
-            if (!value)
-            {
-                return;
-            }
-            int layer = FindState(name, out AnimatorState state);
-            if (state != null && m_States[layer] != state)
+            if (value && FindState(name, out AnimatorState state) is int layer && layer >= 0 && m_States[layer] != state)
             {
                 Enter(layer, state);
             }
         }
 
-        public bool GetBool(string name)
-        {
-            return m_Bools.TryGetValue(StringToHash(name), out bool value) && value;
-        }
+        public void SetFloat(string name, float value) => m_Floats[StringToHash(name)] = value;
 
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(StringToHash(name), value);
-        }
-
-        public void SetFloat(int id, float value)
-        {
-            m_Floats[id] = value;
-        }
-
-        public void SetFloat(string name, float value, float dampTime, float deltaTime)
-        {
-            SetFloat(StringToHash(name), value, dampTime, deltaTime);
-        }
+        public float GetFloat(string name) => m_Floats.TryGetValue(StringToHash(name), out float value) ? value : 0f;
 
         // Moves the parameter toward value by deltaTime/dampTime of the remaining gap.
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {
-            float current = GetFloat(id);
+            m_Floats.TryGetValue(id, out float current);
             float t = dampTime > 0f ? Mathf.Clamp01(deltaTime / dampTime) : 1f;
             m_Floats[id] = current + (value - current) * t;
-        }
-
-        public float GetFloat(string name)
-        {
-            return GetFloat(StringToHash(name));
-        }
-
-        public float GetFloat(int id)
-        {
-            return m_Floats.TryGetValue(id, out float value) ? value : 0f;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Prepare();
-            if (layerIndex < 0 || layerIndex >= m_States.Length || m_States[layerIndex] == null)
-            {
-                return default(AnimatorStateInfo);
-            }
-            return new AnimatorStateInfo(m_States[layerIndex], m_Times[layerIndex]);
+            return layerIndex < 0 || layerIndex >= m_States.Length || m_States[layerIndex] == null ? default : new AnimatorStateInfo(m_States[layerIndex]);
         }
 
         private void Update()
@@ -215,33 +159,20 @@ namespace UnityEngine
             for (int layer = 0; layer < m_States.Length; layer++)
             {
                 AnimatorState state = m_States[layer];
-                if (state == null)
-                {
-                    continue;
-                }
+                if (state == null) continue;
                 float from = m_Times[layer];
                 float to = from + dt;
                 m_Times[layer] = to;
                 foreach (var e in state.events.ToArray())
                 {
-                    bool passed = e.Key >= from && (e.Key < to || (to >= state.length && e.Key <= state.length));
-                    if (passed)
+                    if (e.Key >= from && (e.Key < to || (to >= state.length && e.Key <= state.length)))
                     {
                         Engine.Send(gameObject, e.Value);
-                        if (m_States[layer] != state)
-                        {
-                            break;
-                        }
+                        if (m_States[layer] != state) break;
                     }
                 }
-                if (!ReferenceEquals(m_Playing, m_Controller))
-                {
-                    return;
-                }
-                if (m_States[layer] != state || to < state.length)
-                {
-                    continue;
-                }
+                if (!ReferenceEquals(m_Playing, m_Controller)) return;
+                if (m_States[layer] != state || to < state.length) continue;
                 AnimatorState fallback = m_Controller.DefaultState(layer);
                 if (state.loop || state == fallback)
                 {
@@ -275,17 +206,10 @@ namespace UnityEngine
         {
             Prepare();
             state = null;
-            if (string.IsNullOrEmpty(name))
-            {
-                return -1;
-            }
-            for (int layer = 0; layer < m_States.Length; layer++)
+            for (int layer = 0; !string.IsNullOrEmpty(name) && layer < m_States.Length; layer++)
             {
                 state = m_Controller.layers[layer].Find(s => s.name == name);
-                if (state != null)
-                {
-                    return layer;
-                }
+                if (state != null) return layer;
             }
             return -1;
         }
@@ -295,7 +219,7 @@ namespace UnityEngine
             AnimatorState old = m_States[layer];
             if (old != null)
             {
-                var info = new AnimatorStateInfo(old, m_Times[layer]);
+                var info = new AnimatorStateInfo(old);
                 foreach (StateMachineBehaviour b in old.behaviours.ToArray())
                 {
                     b.OnStateExit(this, info, layer);
@@ -305,7 +229,7 @@ namespace UnityEngine
             m_Times[layer] = 0f;
             if (state != null)
             {
-                var info = new AnimatorStateInfo(state, 0f);
+                var info = new AnimatorStateInfo(state);
                 foreach (StateMachineBehaviour b in state.behaviours.ToArray())
                 {
                     b.OnStateEnter(this, info, layer);

@@ -12,14 +12,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
+        public readonly float min, max;
 
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
+        public RangeAttribute(float min, float max) => (this.min, this.max) = (min, max);
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -27,10 +22,7 @@ namespace UnityEngine
     {
         public readonly string header;
 
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
-        }
+        public HeaderAttribute(string header) => this.header = header;
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -38,10 +30,7 @@ namespace UnityEngine
     {
         public readonly float height;
 
-        public SpaceAttribute(float height = 8f)
-        {
-            this.height = height;
-        }
+        public SpaceAttribute(float height = 8f) => this.height = height;
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -49,10 +38,7 @@ namespace UnityEngine
     {
         public readonly Type m_Type0;
 
-        public RequireComponent(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
-        }
+        public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         private static Camera s_Main;
 
@@ -28,10 +27,7 @@ namespace UnityEngine
             }
         }
 
-        private static bool IsMain(Camera camera)
-        {
-            return camera && camera.gameObject && camera.isActiveAndEnabled && camera.CompareTag("MainCamera");
-        }
+        private static bool IsMain(Camera camera) => camera && camera.gameObject && camera.isActiveAndEnabled && camera.CompareTag("MainCamera");
 
         private float aspect => (float)Screen.width / Screen.height;
 
@@ -42,10 +38,7 @@ namespace UnityEngine
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float h = local.z * tanHalfFov;
-            return new Vector3(
-                (local.x / (h * aspect) + 1f) * 0.5f,
-                (local.y / h + 1f) * 0.5f,
-                local.z);
+            return new Vector3((local.x / (h * aspect) + 1f) * 0.5f, (local.y / h + 1f) * 0.5f, local.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -54,19 +47,13 @@ namespace UnityEngine
             return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-        }
+        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
 
         // From the near plane through the pixel, away from the camera.
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 viewport = ScreenToViewportPoint(position);
-            var local = new Vector3(
-                (viewport.x * 2f - 1f) * tanHalfFov * aspect,
-                (viewport.y * 2f - 1f) * tanHalfFov,
-                1f);
+            var local = new Vector3((viewport.x * 2f - 1f) * tanHalfFov * aspect, (viewport.y * 2f - 1f) * tanHalfFov, 1f);
             Vector3 direction = transform.rotation * local;
             return new Ray(transform.position + direction * nearClipPlane, direction.normalized);
         }

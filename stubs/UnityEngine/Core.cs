@@ -8,52 +8,27 @@ namespace UnityEngine
 {
     public class Object
     {
-        private static int nextInstanceId;
-        private readonly int instanceId = ++nextInstanceId;
         private string objectName = "";
         internal bool destroyed;
 
-        public virtual string name
-        {
-            get { return objectName; }
-            set { objectName = value; }
-        }
-
-        public int GetInstanceID() => instanceId;
-
-        public override string ToString() => name;
+        public virtual string name { get => objectName; set => objectName = value; }
 
         public static bool operator ==(Object a, Object b)
         {
-            bool aNull = a is null || a.destroyed;
-            bool bNull = b is null || b.destroyed;
-            if (aNull || bNull)
-            {
-                return aNull && bNull;
-            }
-            return ReferenceEquals(a, b);
+            bool aNull = a is null || a.destroyed, bNull = b is null || b.destroyed;
+            return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-        public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, null);
 
-        public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent, false, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Engine.Instantiate(original, null, true, (position, rotation));
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Engine.Instantiate(original, parent, true, (position, rotation));
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation);
+            (T)Engine.Instantiate(original, null, (position, rotation));
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 
@@ -61,8 +36,6 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type) =>
             Engine.SceneObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent(type)).FirstOrDefault(c => c);
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     }
 
     public sealed class GameObject : Object
@@ -94,11 +67,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy => activeState && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
+        public bool active { set => SetActive(value); }
 
         public void SetActive(bool value)
         {
@@ -142,8 +111,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
@@ -153,10 +120,7 @@ namespace UnityEngine
 
         private void CollectInChildren<T>(List<T> found, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return;
-            }
+            if (!includeInactive && !activeInHierarchy) return;
             found.AddRange(GetComponents<T>());
             foreach (Transform child in transform)
             {
@@ -169,10 +133,7 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.parent)
             {
                 T component = t.gameObject.GetComponent<T>();
-                if (component != null && (object)component is Object o && o)
-                {
-                    return component;
-                }
+                if (component != null && (object)component is Object o && o) return component;
             }
             return default;
         }
@@ -187,29 +148,13 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public override string name
-        {
-            get { return gameObject.name; }
-            set { gameObject.name = value; }
-        }
-
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public bool CompareTag(string otherTag) => gameObject.CompareTag(otherTag);
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -219,7 +164,7 @@ namespace UnityEngine
 
         public bool enabled
         {
-            get { return m_Enabled; }
+            get => m_Enabled;
             set
             {
                 if (m_Enabled != value)
@@ -237,18 +182,11 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        public Coroutine StartCoroutine(string methodName) =>
-            Engine.StartCoroutine(this, (IEnumerator)Engine.Invoke(this, methodName));
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
-        public void Invoke(string methodName, float time) => Engine.Schedule(this, methodName, time, -1f);
+        public Coroutine StartCoroutine(string methodName) => Engine.StartCoroutine(this, (IEnumerator)Engine.Invoke(this, methodName));
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Schedule(this, methodName, time, repeatRate);
 
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
     }
 
     public class ScriptableObject : Object
@@ -275,10 +213,7 @@ namespace UnityEngine
     {
         internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
     public static class Time

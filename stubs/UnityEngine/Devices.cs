@@ -3,28 +3,21 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
+using System.Linq;
 
 namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Return = 13,
         Escape = 27,
         Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        Mouse0 = 323, Mouse1, Mouse2
     }
 
-    // The host sets the state; the core calls EndFrame at the end of every frame.
+    // The host sets the state; the engine calls EndFrame at the end of every frame.
     public static class Input
     {
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
@@ -33,48 +26,21 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; } // setter: stand-in's own
         public static Vector2 mouseScrollDelta { get; set; } // setter: stand-in's own
 
-        public static bool GetKey(KeyCode key)
-        {
-            return held.Contains(key);
-        }
+        public static bool GetKey(KeyCode key) => held.Contains(key);
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return held.Contains(key) && !heldLastFrame.Contains(key);
-        }
+        public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !heldLastFrame.Contains(key);
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return !held.Contains(key) && heldLastFrame.Contains(key);
-        }
+        public static bool GetMouseButton(int button) => GetKey(MouseKey(button));
 
-        public static bool GetMouseButton(int button)
-        {
-            return GetKey(MouseKey(button));
-        }
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(MouseKey(button));
 
-        public static bool GetMouseButtonDown(int button)
+        // "Horizontal" is D minus A, "Vertical" is W minus S.
+        public static float GetAxis(string axisName) => axisName switch
         {
-            return GetKeyDown(MouseKey(button));
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(MouseKey(button));
-        }
-
-        public static float GetAxis(string axisName)
-        {
-            switch (axisName)
-            {
-                case "Horizontal":
-                    return Axis(KeyCode.D, KeyCode.RightArrow, KeyCode.A, KeyCode.LeftArrow);
-                case "Vertical":
-                    return Axis(KeyCode.W, KeyCode.UpArrow, KeyCode.S, KeyCode.DownArrow);
-                default:
-                    throw new ArgumentException("Input Axis " + axisName + " is not setup.");
-            }
-        }
+            "Horizontal" => Axis(KeyCode.D, KeyCode.A),
+            "Vertical" => Axis(KeyCode.W, KeyCode.S),
+            _ => throw new ArgumentException("Input Axis " + axisName + " is not setup.")
+        };
 
         public static void SetKey(KeyCode key, bool down) // stand-in's own
         {
@@ -103,28 +69,10 @@ namespace UnityEngine
             mouseScrollDelta = Vector2.zero;
         }
 
-        private static KeyCode MouseKey(int button)
-        {
-            if (button < 0 || button > 2)
-            {
-                throw new ArgumentException("Invalid mouse button index.");
-            }
-            return KeyCode.Mouse0 + button;
-        }
+        private static KeyCode MouseKey(int button) =>
+            button < 0 || button > 2 ? throw new ArgumentException("Invalid mouse button index.") : KeyCode.Mouse0 + button;
 
-        private static float Axis(KeyCode plus, KeyCode plusAlt, KeyCode minus, KeyCode minusAlt)
-        {
-            float value = 0f;
-            if (GetKey(plus) || GetKey(plusAlt))
-            {
-                value += 1f;
-            }
-            if (GetKey(minus) || GetKey(minusAlt))
-            {
-                value -= 1f;
-            }
-            return value;
-        }
+        private static float Axis(KeyCode plus, KeyCode minus) => (GetKey(plus) ? 1f : 0f) - (GetKey(minus) ? 1f : 0f);
     }
 
     public struct Resolution
@@ -144,15 +92,9 @@ namespace UnityEngine
             new Resolution { width = 2560, height = 1440 }
         };
 
-        public static Resolution[] resolutions
-        {
-            get { return (Resolution[])modes.Clone(); }
-        }
+        public static Resolution[] resolutions => (Resolution[])modes.Clone();
 
-        public static Resolution currentResolution
-        {
-            get { return modes[2]; }
-        }
+        public static Resolution currentResolution => modes[2];
 
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
@@ -165,21 +107,17 @@ namespace UnityEngine
             fullScreen = fullscreen;
         }
 
-        public static void Reset() // stand-in's own
-        {
-            SetResolution(currentResolution.width, currentResolution.height, true);
-        }
+        public static void Reset() => SetResolution(currentResolution.width, currentResolution.height, true); // stand-in's own
     }
 
-    // Kept in a plain text file, one "type key value" line per key (tab separated, escaped).
+    // Kept in a plain text file, one "key=value" line per key.
     public static class PlayerPrefs
     {
         private static string path = Path.Combine(Path.GetTempPath(), "zombie-survival-playerprefs.txt");
-        private static Dictionary<string, object> values;
+        private static Dictionary<string, int> values;
 
         public static string filePath // stand-in's own
         {
-            get { return path; }
             set
             {
                 path = value;
@@ -187,145 +125,32 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            Set(key, value);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value);
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Set(key, value ?? "");
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
-        public static void Save()
-        {
-            var sb = new StringBuilder();
-            foreach (KeyValuePair<string, object> kv in Values)
-            {
-                string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string text = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture)
-                    : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-                sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(text)).Append('\n');
-            }
-            string dir = Path.GetDirectoryName(Path.GetFullPath(path));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(path, sb.ToString());
-        }
-
-        private static void Set(string key, object value)
-        {
-            Values[key] = value;
-            Save();
-        }
-
-        private static Dictionary<string, object> Values
+        private static Dictionary<string, int> Values
         {
             get
             {
                 if (values == null)
                 {
-                    values = Load();
+                    values = new Dictionary<string, int>();
+                    foreach (string line in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
+                    {
+                        string[] kv = line.Split('=', 2);
+                        if (kv.Length == 2 && int.TryParse(kv[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out int value))
+                        {
+                            values[kv[0]] = value;
+                        }
+                    }
                 }
                 return values;
             }
         }
 
-        private static Dictionary<string, object> Load()
-        {
-            var result = new Dictionary<string, object>();
-            if (!File.Exists(path))
-            {
-                return result;
-            }
-            foreach (string line in File.ReadAllLines(path))
-            {
-                string[] parts = line.Split('\t');
-                if (parts.Length != 3)
-                {
-                    continue;
-                }
-                string key = Unescape(parts[1]);
-                string text = Unescape(parts[2]);
-                switch (parts[0])
-                {
-                    case "i":
-                        if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i))
-                        {
-                            result[key] = i;
-                        }
-                        break;
-                    case "f":
-                        if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float f))
-                        {
-                            result[key] = f;
-                        }
-                        break;
-                    case "s":
-                        result[key] = text;
-                        break;
-                }
-            }
-            return result;
-        }
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out int value) ? value : defaultValue;
 
-        private static string Escape(string s)
+        public static void SetInt(string key, int value)
         {
-            return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-        }
-
-        private static string Unescape(string s)
-        {
-            var sb = new StringBuilder(s.Length);
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '\\' && i + 1 < s.Length)
-                {
-                    char n = s[++i];
-                    c = n == 't' ? '\t' : n == 'n' ? '\n' : n == 'r' ? '\r' : n;
-                }
-                sb.Append(c);
-            }
-            return sb.ToString();
+            Values[key] = value;
+            File.WriteAllLines(path, Values.Select(kv => kv.Key + "=" + kv.Value.ToString(CultureInfo.InvariantCulture)));
         }
     }
 }

@@ -21,16 +21,11 @@ namespace UnityEngine
         private static readonly List<Scheduled> scheduled = new List<Scheduled>();
         private static readonly List<(Object target, double time)> destroyQueue = new List<(Object, double)>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        private static int buildDepth;
-        private static int suspendDepth;
+        private static int buildDepth, suspendDepth, frameCount;
         private static int? requestedScene;
-        private static double time;
-        private static double fixedAccumulator;
-        private static int frameCount;
+        private static double time, fixedAccumulator;
 
         public static bool quit; // stand-in's own
-        public static int loadedScene = -1; // stand-in's own
-        public static readonly List<string> errors = new List<string>(); // stand-in's own
 
         private class Scheduled
         {
@@ -49,12 +44,8 @@ namespace UnityEngine
         public static void LoadScene(int index) // stand-in's own
         {
             requestedScene = null;
-            foreach (GameObject root in objects.Where(go => go.transform.parent is null && !go.dontDestroyOnLoad).ToList())
-            {
-                DestroyNow(root);
-            }
+            DestroyRoots(go => !go.dontDestroyOnLoad);
             destroyQueue.RemoveAll(entry => !entry.target);
-            loadedScene = index;
             Time.levelLoadTime = Time.time;
             Build(scenes[index]);
         }
@@ -70,26 +61,14 @@ namespace UnityEngine
             {
                 buildDepth--;
             }
-            if (buildDepth > 0)
-            {
-                return;
-            }
+            if (buildDepth > 0) return;
             var built = pendingBuild.Where(go => go && !go.isPrefab).ToList();
             var scriptables = pendingScriptables.ToList();
             pendingBuild.Clear();
             pendingScriptables.Clear();
-            foreach (ScriptableObject scriptable in scriptables)
-            {
-                Invoke(scriptable, "OnValidate");
-            }
-            foreach (Component component in built.SelectMany(go => go.components).ToList())
-            {
-                Invoke(component, "OnValidate");
-            }
-            foreach (GameObject go in built)
-            {
-                Awaken(go);
-            }
+            scriptables.ForEach(scriptable => Invoke(scriptable, "OnValidate"));
+            built.SelectMany(go => go.components).ToList().ForEach(component => Invoke(component, "OnValidate"));
+            built.ForEach(Awaken);
         }
 
         public static GameObject MakePrefab(GameObject root) // stand-in's own: keeps `root` out of the scene
@@ -114,22 +93,16 @@ namespace UnityEngine
 
         public static void Step() // stand-in's own: one frame of 0.02 s
         {
-            if (quit)
-            {
-                return;
-            }
+            if (quit) return;
             frameCount++;
             Time.frameDeltaTime = FrameTime * Time.timeScale;
             time += Time.frameDeltaTime;
             Time.time = (float)time;
 
-            foreach (Component component in Live())
+            foreach (Component component in Live().Where(c => !c.started && c.awakened && IsEnabled(c) && c.gameObject.activeInHierarchy))
             {
-                if (!component.started && component.awakened && IsEnabled(component) && component.gameObject.activeInHierarchy)
-                {
-                    component.started = true;
-                    Invoke(component, "Start");
-                }
+                component.started = true;
+                Invoke(component, "Start");
             }
 
             fixedAccumulator += Time.frameDeltaTime;
@@ -161,19 +134,14 @@ namespace UnityEngine
 
         public static void Reset() // stand-in's own: an empty world at time 0
         {
-            foreach (GameObject root in objects.Where(go => go.transform.parent is null).ToList())
-            {
-                DestroyNow(root);
-            }
+            DestroyRoots(go => true);
             objects.Clear();
             pendingBuild.Clear();
             coroutines.Clear();
             scheduled.Clear();
             destroyQueue.Clear();
-            errors.Clear();
             requestedScene = null;
             quit = false;
-            loadedScene = -1;
             time = 0;
             fixedAccumulator = 0;
             Time.time = 0f;
@@ -181,6 +149,14 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Input.ResetAll();
             Screen.Reset();
+        }
+
+        private static void DestroyRoots(Func<GameObject, bool> which)
+        {
+            foreach (GameObject root in objects.Where(go => go.transform.parent is null && which(go)).ToList())
+            {
+                DestroyNow(root);
+            }
         }
 
         internal static void RequestScene(int index) => requestedScene = index;
@@ -204,8 +180,7 @@ namespace UnityEngine
 
         internal static void OnComponentAdded(Component component)
         {
-            GameObject go = component.gameObject;
-            if (!Suspended && !go.isPrefab && go.activeInHierarchy)
+            if (!Suspended && !component.gameObject.isPrefab && component.gameObject.activeInHierarchy)
             {
                 Awaken(component);
             }
@@ -224,10 +199,7 @@ namespace UnityEngine
             var hierarchy = Hierarchy(root);
             var before = hierarchy.Select(go => go.activeInHierarchy).ToList();
             change();
-            if (Suspended || root.isPrefab)
-            {
-                return;
-            }
+            if (Suspended || root.isPrefab) return;
             for (int i = 0; i < hierarchy.Count; i++)
             {
                 GameObject go = hierarchy[i];
@@ -239,12 +211,9 @@ namespace UnityEngine
                 else if (before[i] && !after)
                 {
                     coroutines.RemoveAll(c => c.owner.gameObject == go);
-                    foreach (Component component in go.components.ToList())
+                    foreach (Component component in go.components.ToList().Where(c => c.awakened && c is Behaviour b && b.enabled))
                     {
-                        if (component.awakened && component is Behaviour behaviour && behaviour.enabled)
-                        {
-                            Invoke(component, "OnDisable");
-                        }
+                        Invoke(component, "OnDisable");
                     }
                 }
             }
@@ -254,20 +223,14 @@ namespace UnityEngine
         {
             foreach (Component component in go.components.ToList())
             {
-                if (!go.activeInHierarchy)
-                {
-                    return;
-                }
-                if (component.awakened)
-                {
-                    if (IsEnabled(component) && !component.destroyed)
-                    {
-                        Invoke(component, "OnEnable");
-                    }
-                }
-                else
+                if (!go.activeInHierarchy) return;
+                if (!component.awakened)
                 {
                     Awaken(component);
+                }
+                else if (IsEnabled(component) && !component.destroyed)
+                {
+                    Invoke(component, "OnEnable");
                 }
             }
         }
@@ -294,18 +257,7 @@ namespace UnityEngine
             return list;
         }
 
-        private static List<Component> Live()
-        {
-            var live = new List<Component>();
-            foreach (GameObject go in objects)
-            {
-                if (go.activeInHierarchy)
-                {
-                    live.AddRange(go.components);
-                }
-            }
-            return live;
-        }
+        private static List<Component> Live() => objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).ToList();
 
         private static void Broadcast(string message)
         {
@@ -320,13 +272,9 @@ namespace UnityEngine
 
         internal static void Send(GameObject go, string method, params object[] args)
         {
-            if (!go.activeInHierarchy)
+            if (go.activeInHierarchy)
             {
-                return;
-            }
-            foreach (Component component in go.components.ToList())
-            {
-                if (!component.destroyed && IsEnabled(component))
+                foreach (Component component in go.components.ToList().Where(c => !c.destroyed && IsEnabled(c)))
                 {
                     Invoke(component, method, args);
                 }
@@ -336,38 +284,28 @@ namespace UnityEngine
         internal static object Invoke(Object target, string method, params object[] args)
         {
             MethodInfo info = FindMethod(target.GetType(), method, args.Length);
-            if (info is null)
-            {
-                return null;
-            }
             try
             {
-                return info.Invoke(target, args);
+                return info?.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {
-                string error = $"{e.InnerException.GetType().Name}: {e.InnerException.Message} ({target.GetType().Name}.{method})\n{e.InnerException.StackTrace}";
-                errors.Add(error);
-                Console.Error.WriteLine(error);
+                Exception inner = e.InnerException;
+                Console.Error.WriteLine($"{inner.GetType().Name}: {inner.Message} ({target.GetType().Name}.{method})\n{inner.StackTrace}");
                 return null;
             }
         }
 
         private static MethodInfo FindMethod(Type type, string name, int argCount)
         {
-            if (methods.TryGetValue((type, name, argCount), out MethodInfo found))
+            if (!methods.TryGetValue((type, name, argCount), out MethodInfo found))
             {
-                return found;
-            }
-            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
-            {
-                found = t.GetMethods(AnyInstance).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount);
-                if (found != null)
+                for (Type t = type; found == null && t != null && t != typeof(Object); t = t.BaseType)
                 {
-                    break;
+                    found = t.GetMethods(AnyInstance).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount);
                 }
+                methods[(type, name, argCount)] = found;
             }
-            methods[(type, name, argCount)] = found;
             return found;
         }
 
@@ -381,14 +319,9 @@ namespace UnityEngine
             return coroutine;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(c => c.owner == owner);
-
         private static bool Advance(Coroutine coroutine)
         {
-            if (!coroutine.routine.MoveNext())
-            {
-                return false;
-            }
+            if (!coroutine.routine.MoveNext()) return false;
             coroutine.resumeFrame = frameCount + 1;
             coroutine.resumeAt = coroutine.routine.Current is WaitForSeconds wait ? time + wait.seconds : 0;
             return true;
@@ -413,7 +346,7 @@ namespace UnityEngine
             scheduled.Add(new Scheduled { owner = owner, method = method, at = time + delay, repeat = repeat });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            scheduled.RemoveAll(s => s.owner == owner && (method == null || s.method == method));
+            scheduled.RemoveAll(s => s.owner == owner && s.method == method);
 
         private static void RunScheduled()
         {
@@ -424,10 +357,7 @@ namespace UnityEngine
                     scheduled.Remove(entry);
                     continue;
                 }
-                if (!scheduled.Contains(entry) || time + 1e-6 < entry.at)
-                {
-                    continue;
-                }
+                if (!scheduled.Contains(entry) || time + 1e-6 < entry.at) continue;
                 if (entry.repeat > 0f)
                 {
                     entry.at += entry.repeat;
@@ -450,20 +380,18 @@ namespace UnityEngine
 
         private static void DestroyNow(Object target)
         {
-            if (!target)
-            {
-                return;
-            }
+            if (!target) return;
             if (target is GameObject root)
             {
                 var hierarchy = Hierarchy(root);
-                foreach (GameObject go in hierarchy)
+                var components = hierarchy.SelectMany(go => go.components.Select(c => (c, go.activeInHierarchy))).ToList();
+                foreach (var (component, wasActive) in components)
                 {
-                    bool wasActive = go.activeInHierarchy;
-                    foreach (Component component in go.components.ToList())
-                    {
-                        DestroyComponent(component, wasActive);
-                    }
+                    Disable(component, wasActive);
+                }
+                foreach (var (component, _) in components)
+                {
+                    DestroyComponent(component);
                 }
                 root.transform.Detach();
                 foreach (GameObject go in hierarchy)
@@ -474,7 +402,8 @@ namespace UnityEngine
             }
             else if (target is Component component)
             {
-                DestroyComponent(component, component.gameObject.activeInHierarchy);
+                Disable(component, component.gameObject.activeInHierarchy);
+                DestroyComponent(component);
                 component.gameObject.components.Remove(component);
             }
             else
@@ -483,16 +412,17 @@ namespace UnityEngine
             }
         }
 
-        private static void DestroyComponent(Component component, bool wasActive)
+        private static void Disable(Component component, bool wasActive)
         {
-            if (component.destroyed)
-            {
-                return;
-            }
-            if (component.awakened && wasActive && component is Behaviour behaviour && behaviour.enabled)
+            if (!component.destroyed && component.awakened && wasActive && component is Behaviour behaviour && behaviour.enabled)
             {
                 Invoke(component, "OnDisable");
             }
+        }
+
+        private static void DestroyComponent(Component component)
+        {
+            if (component.destroyed) return;
             if (component.awakened)
             {
                 Invoke(component, "OnDestroy");
@@ -511,7 +441,7 @@ namespace UnityEngine
             }
         }
 
-        internal static Object Instantiate(Object original, Transform parent, bool placed, (Vector3 position, Quaternion rotation)? pose)
+        internal static Object Instantiate(Object original, Transform parent, (Vector3 position, Quaternion rotation)? pose)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -521,12 +451,9 @@ namespace UnityEngine
             {
                 copy = Clone(source, map);
                 copy.name = source.name + "(Clone)";
-                foreach (var pair in map.ToList())
+                foreach (var pair in map.ToList().Where(kv => kv.Key is Component))
                 {
-                    if (pair.Key is Component)
-                    {
-                        CopyFields(pair.Key, pair.Value, map);
-                    }
+                    CopyFields(pair.Key, pair.Value, map);
                 }
                 if (parent != null)
                 {
@@ -549,12 +476,9 @@ namespace UnityEngine
             }
             if (!Suspended)
             {
-                foreach (GameObject go in Hierarchy(copy))
+                foreach (GameObject go in Hierarchy(copy).Where(g => g.activeInHierarchy))
                 {
-                    if (go.activeInHierarchy)
-                    {
-                        Awaken(go);
-                    }
+                    Awaken(go);
                 }
             }
             return map[original];
@@ -585,13 +509,14 @@ namespace UnityEngine
             return copy;
         }
 
+        // Copies the serialized fields (public or [SerializeField]) as Unity's Instantiate does.
         private static void CopyFields(object source, object target, Dictionary<Object, Object> map)
         {
             for (Type t = source.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(AnyInstance))
                 {
-                    bool serialized = !field.IsInitOnly && !field.IsLiteral && !field.IsNotSerialized
+                    bool serialized = !field.IsInitOnly && !field.IsLiteral && !field.IsDefined(typeof(NonSerializedAttribute))
                         && (field.IsPublic || field.IsDefined(typeof(SerializeField)))
                         && !typeof(Delegate).IsAssignableFrom(field.FieldType);
                     if (serialized && CloneValue(field.GetValue(source), field.FieldType, map, out object value))
@@ -613,39 +538,23 @@ namespace UnityEngine
                 }
                 return true;
             }
-            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsValueType)
-            {
-                return true;
-            }
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsValueType) return true;
             if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                if (value == null)
-                {
-                    return true;
-                }
-                var items = new List<object>();
+                if (value == null) return true;
+                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
                 foreach (object item in (IEnumerable)value)
                 {
-                    if (!CloneValue(item, element, map, out object clone))
-                    {
-                        return false;
-                    }
-                    items.Add(clone);
-                }
-                IList list = type.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < items.Count; i++)
-                {
-                    if (type.IsArray)
-                    {
-                        list[i] = items[i];
-                    }
-                    else
-                    {
-                        list.Add(items[i]);
-                    }
+                    if (!CloneValue(item, element, map, out object clone)) return false;
+                    list.Add(clone);
                 }
                 result = list;
+                if (type.IsArray)
+                {
+                    result = Array.CreateInstance(element, list.Count);
+                    list.CopyTo((Array)result, 0);
+                }
                 return true;
             }
             if (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && value != null)

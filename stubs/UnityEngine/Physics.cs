@@ -8,24 +8,16 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        Impulse = 1
     }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezePosition = 14,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public abstract class Collider : Behaviour
@@ -39,8 +31,7 @@ namespace UnityEngine
 
         public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
 
-        // Bounds of the 8 corners of a local box (center, size) after the transform's TransformPoint;
-        // the transform is affine, so the world centre and the three transformed half-edges give the same box.
+        // The world box around a local box: the transform is affine, so the centre and the three transformed half-edges give it.
         internal Bounds WorldBox(Vector3 localCenter, Vector3 localSize)
         {
             Vector3 e = localSize * 0.5f;
@@ -57,6 +48,8 @@ namespace UnityEngine
 
         // False for a collider that can never touch anything (a MeshCollider without a mesh).
         internal virtual bool HasShape => true;
+
+        internal bool Solid => !isTrigger && enabled && HasShape;
     }
 
     public class BoxCollider : Collider
@@ -77,8 +70,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                float scale = Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-                float r = Mathf.Abs(radius) * scale;
+                float r = Mathf.Abs(radius) * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
                 return new Bounds(transform.TransformPoint(center), new Vector3(2f * r, 2f * r, 2f * r));
             }
         }
@@ -91,52 +83,32 @@ namespace UnityEngine
 
         internal override bool HasShape => sharedMesh != null;
 
-        public override Bounds bounds
-        {
-            get
-            {
-                if (sharedMesh == null)
-                {
-                    return new Bounds(transform.position, Vector3.zero);
-                }
-                Bounds local = sharedMesh.bounds;
-                return WorldBox(local.center, local.size);
-            }
-        }
+        public override Bounds bounds =>
+            sharedMesh == null ? new Bounds(transform.position, Vector3.zero) : WorldBox(sharedMesh.bounds.center, sharedMesh.bounds.size);
     }
 
     public class Rigidbody : Component
     {
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
 
-        private Vector3 currentVelocity;
+        private Vector3 velocity;
         private Vector3 pendingAcceleration;
         private Vector3 pendingVelocityChange;
 
-        public Vector3 velocity { get => currentVelocity; set => currentVelocity = value; }
-
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            float m = mass > 0f ? mass : 1f;
-            switch (mode)
+            Vector3 change = force / (mass > 0f ? mass : 1f);
+            if (mode == ForceMode.Impulse)
             {
-                case ForceMode.Force:
-                    pendingAcceleration += force / m;
-                    break;
-                case ForceMode.Acceleration:
-                    pendingAcceleration += force;
-                    break;
-                case ForceMode.Impulse:
-                    pendingVelocityChange += force / m;
-                    break;
-                default:
-                    pendingVelocityChange += force;
-                    break;
+                pendingVelocityChange += change;
+            }
+            else
+            {
+                pendingAcceleration += change;
             }
         }
 
@@ -144,11 +116,11 @@ namespace UnityEngine
         {
             if (isKinematic)
             {
-                currentVelocity = Vector3.zero;
+                velocity = Vector3.zero;
             }
             else
             {
-                Vector3 v = currentVelocity + pendingVelocityChange + pendingAcceleration * dt;
+                Vector3 v = velocity + pendingVelocityChange + pendingAcceleration * dt;
                 if (useGravity)
                 {
                     v += Physics.gravity * dt;
@@ -157,12 +129,12 @@ namespace UnityEngine
                 if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
                 if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
                 if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
-                currentVelocity = v;
+                velocity = v;
                 transform.position += v * dt;
                 if (v.y < 0f && Physics.Supports(this))
                 {
                     transform.position -= new Vector3(0f, v.y * dt, 0f);
-                    currentVelocity.y = 0f;
+                    velocity.y = 0f;
                 }
             }
             pendingAcceleration = Vector3.zero;
@@ -173,11 +145,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
-
-        public Transform transform => collider == null ? null : (collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform);
     }
 
     public class Collision
@@ -192,11 +159,11 @@ namespace UnityEngine
         public Rigidbody rigidbody { get; }
         // As in Unity: the object of the other body if it has one, else of the other collider.
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
     }
 
     public static class Physics
     {
+        // An unordered pair of colliders.
         private struct Pair : IEquatable<Pair>
         {
             public readonly Collider a;
@@ -208,11 +175,7 @@ namespace UnityEngine
                 this.b = b;
             }
 
-            public bool Equals(Pair o)
-            {
-                return (ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b)) || (ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a));
-            }
-
+            public bool Equals(Pair o) => (ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b)) || (ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a));
             public override bool Equals(object obj) => obj is Pair other && Equals(other);
             public override int GetHashCode() => RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b);
         }
@@ -234,7 +197,7 @@ namespace UnityEngine
         private static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         private static readonly List<Collider> colliders = new List<Collider>();
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
         {
@@ -249,73 +212,29 @@ namespace UnityEngine
             }
         }
 
+        // The nearest solid collider's box the ray enters within maxDistance; boxes around the origin are skipped.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
             Vector3 dir = direction.normalized;
-            if (dir == Vector3.zero)
-            {
-                return false;
-            }
+            if (dir == Vector3.zero) return false;
             Ray ray = new Ray(origin, dir);
-            Collider best = null;
-            Bounds bestBounds = default(Bounds);
             float bestDistance = maxDistance;
             foreach (GameObject go in Engine.SceneObjects)
             {
-                if (go == null || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
-                {
-                    continue;
-                }
+                if (go == null || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
                 foreach (Collider c in go.GetComponents<Collider>())
                 {
-                    if (!c.enabled || c.isTrigger || !c.HasShape)
-                    {
-                        continue;
-                    }
+                    if (!c.enabled || c.isTrigger || !c.HasShape) continue;
                     Bounds b = c.bounds;
-                    if (b.Contains(origin))
+                    if (!b.Contains(origin) && b.IntersectRay(ray, out float distance) && distance >= 0f && distance <= bestDistance)
                     {
-                        continue;
-                    }
-                    float distance;
-                    if (b.IntersectRay(ray, out distance) && distance >= 0f && distance <= bestDistance)
-                    {
-                        best = c;
-                        bestBounds = b;
+                        hitInfo.collider = c;
                         bestDistance = distance;
                     }
                 }
             }
-            if (best == null)
-            {
-                return false;
-            }
-            Vector3 point = origin + dir * bestDistance;
-            hitInfo.collider = best;
-            hitInfo.point = point;
-            hitInfo.distance = bestDistance;
-            hitInfo.normal = FaceNormal(bestBounds, point);
-            return true;
-        }
-
-        // Normal of the box face the point lies on.
-        private static Vector3 FaceNormal(Bounds b, Vector3 point)
-        {
-            Vector3 d = point - b.center;
-            Vector3 e = b.extents;
-            float nx = e.x > 0f ? Mathf.Abs(d.x) / e.x : 0f;
-            float ny = e.y > 0f ? Mathf.Abs(d.y) / e.y : 0f;
-            float nz = e.z > 0f ? Mathf.Abs(d.z) / e.z : 0f;
-            if (nx >= ny && nx >= nz)
-            {
-                return new Vector3(Mathf.Sign(d.x), 0f, 0f);
-            }
-            if (ny >= nz)
-            {
-                return new Vector3(0f, Mathf.Sign(d.y), 0f);
-            }
-            return new Vector3(0f, 0f, Mathf.Sign(d.z));
+            return hitInfo.collider != null;
         }
 
         // A falling body rests on the static, solid colliders it touches.
@@ -323,14 +242,10 @@ namespace UnityEngine
         {
             foreach (Collider own in body.GetComponentsInChildren<Collider>())
             {
-                if (own.isTrigger || !own.enabled || !own.HasShape)
-                {
-                    continue;
-                }
+                if (!own.Solid) continue;
                 foreach (Collider other in colliders)
                 {
-                    if (!other.isTrigger && other.enabled && other.HasShape && other.attachedRigidbody == null
-                        && !ignored.Contains(new Pair(own, other)) && own.bounds.Intersects(other.bounds))
+                    if (other.Solid && other.attachedRigidbody == null && !ignored.Contains(new Pair(own, other)) && own.bounds.Intersects(other.bounds))
                     {
                         return true;
                     }
@@ -349,61 +264,43 @@ namespace UnityEngine
             colliders.Clear();
             foreach (GameObject go in Engine.SceneObjects)
             {
-                if (go == null || !go.activeInHierarchy)
+                if (go != null && go.activeInHierarchy)
                 {
-                    continue;
+                    bodies.AddRange(go.GetComponents<Rigidbody>());
+                    colliders.AddRange(go.GetComponents<Collider>());
                 }
-                bodies.AddRange(go.GetComponents<Rigidbody>());
-                colliders.AddRange(go.GetComponents<Collider>());
             }
-
-            for (int i = 0; i < bodies.Count; i++)
-            {
-                bodies[i].Integrate(dt);
-            }
+            bodies.ForEach(body => body.Integrate(dt));
 
             entries.Clear();
             bodyEntries.Clear();
-            for (int i = 0; i < colliders.Count; i++)
+            foreach (Collider c in colliders)
             {
-                Collider c = colliders[i];
-                if (!c.enabled || !c.HasShape)
+                if (c.enabled && c.HasShape)
                 {
-                    continue;
+                    Entry e = new Entry { collider = c, bounds = c.bounds, body = c.attachedRigidbody };
+                    if (e.body != null)
+                    {
+                        bodyEntries.Add(entries.Count);
+                    }
+                    entries.Add(e);
                 }
-                Entry e = new Entry { collider = c, bounds = c.bounds, body = c.attachedRigidbody };
-                if (e.body != null)
-                {
-                    bodyEntries.Add(entries.Count);
-                }
-                entries.Add(e);
             }
 
-            List<Action> messages = new List<Action>();
-            for (int k = 0; k < bodyEntries.Count; k++)
+            var messages = new List<Action>();
+            foreach (int i in bodyEntries)
             {
-                int i = bodyEntries[k];
                 Entry self = entries[i];
                 for (int j = 0; j < entries.Count; j++)
                 {
                     Entry other = entries[j];
-                    if (j == i || (other.body != null && j < i))
-                    {
-                        continue;
-                    }
-                    if (ReferenceEquals(self.body, other.body) || ReferenceEquals(self.collider.gameObject, other.collider.gameObject))
+                    if (j == i || (other.body != null && j < i) || ReferenceEquals(self.body, other.body)
+                        || ReferenceEquals(self.collider.gameObject, other.collider.gameObject))
                     {
                         continue;
                     }
                     Pair pair = new Pair(self.collider, other.collider);
-                    if (ignored.Count > 0 && ignored.Contains(pair))
-                    {
-                        continue;
-                    }
-                    if (!self.bounds.Intersects(other.bounds))
-                    {
-                        continue;
-                    }
+                    if ((ignored.Count > 0 && ignored.Contains(pair)) || !self.bounds.Intersects(other.bounds)) continue;
                     if (self.collider.isTrigger || other.collider.isTrigger)
                     {
                         nextTriggerPairs.Add(pair);
@@ -427,11 +324,10 @@ namespace UnityEngine
                 }
             }
 
-            foreach (Pair pair in triggerPairs)
+            foreach (Pair ended in triggerPairs)
             {
-                if (!nextTriggerPairs.Contains(pair))
+                if (!nextTriggerPairs.Contains(ended))
                 {
-                    Pair ended = pair;
                     messages.Add(() =>
                     {
                         if (Alive(ended.a))
@@ -446,25 +342,14 @@ namespace UnityEngine
                 }
             }
 
-            HashSet<Pair> swap = triggerPairs;
-            triggerPairs = nextTriggerPairs;
-            nextTriggerPairs = swap;
+            (triggerPairs, nextTriggerPairs) = (nextTriggerPairs, triggerPairs);
             nextTriggerPairs.Clear();
-            swap = collisionPairs;
-            collisionPairs = nextCollisionPairs;
-            nextCollisionPairs = swap;
+            (collisionPairs, nextCollisionPairs) = (nextCollisionPairs, collisionPairs);
             nextCollisionPairs.Clear();
-
-            for (int i = 0; i < messages.Count; i++)
-            {
-                messages[i]();
-            }
+            messages.ForEach(deliver => deliver());
         }
 
-        private static bool Alive(Collider c)
-        {
-            return c != null && c.enabled && c.gameObject.activeInHierarchy;
-        }
+        private static bool Alive(Collider c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
 
         // As in Unity: the collider's object gets the message, and the object of its body too when that is another one.
         private static void Deliver(Collider c, Rigidbody body, string message, object argument)

@@ -12,49 +12,31 @@ namespace UnityEngine
         private Transform m_Parent;
         internal readonly List<Transform> children = new List<Transform>();
 
-        public Vector3 localPosition
-        {
-            get { return m_LocalPosition; }
-            set { m_LocalPosition = value; }
-        }
+        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 
-        public Quaternion localRotation
-        {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
-        }
+        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
 
-        public Vector3 localScale
-        {
-            get { return m_LocalScale; }
-            set { m_LocalScale = value; }
-        }
+        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
         public Vector3 position
         {
-            get { return m_Parent is null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = m_Parent is null ? value : m_Parent.InverseTransformPoint(value); }
+            get => m_Parent is null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition);
+            set => m_LocalPosition = m_Parent is null ? value : m_Parent.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
         {
-            get { return m_Parent is null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
-            set { m_LocalRotation = m_Parent is null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+            get => m_Parent is null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
+            set => m_LocalRotation = m_Parent is null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 lossyScale => m_Parent is null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
         public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 right => rotation * Vector3.right;
-
-        public Vector3 up => rotation * Vector3.up;
 
         public Transform root => m_Parent is null ? this : m_Parent.root;
 
@@ -64,20 +46,13 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
-        public Transform parent
-        {
-            get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent { get => m_Parent; set => SetParent(value, true); }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
             for (Transform t = newParent; t is not null; t = t.m_Parent)
             {
-                if (ReferenceEquals(t, this))
-                {
-                    return;
-                }
+                if (ReferenceEquals(t, this)) return;
             }
             Engine.ChangeActivation(gameObject, () =>
             {
@@ -92,7 +67,7 @@ namespace UnityEngine
                     position = worldPosition;
                     rotation = worldRotation;
                     Vector3 parentScale = m_Parent is null ? Vector3.one : m_Parent.lossyScale;
-                    m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+                    m_LocalScale = Divide(worldScale, parentScale);
                 }
             });
         }
@@ -115,8 +90,7 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 local = m_Parent is null ? point : m_Parent.InverseTransformPoint(point);
-            local = Quaternion.Inverse(m_LocalRotation) * (local - m_LocalPosition);
-            return new Vector3(Divide(local.x, m_LocalScale.x), Divide(local.y, m_LocalScale.y), Divide(local.z, m_LocalScale.z));
+            return Divide(Quaternion.Inverse(m_LocalRotation) * (local - m_LocalPosition), m_LocalScale);
         }
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
@@ -132,11 +106,10 @@ namespace UnityEngine
             }
         }
 
+        // Puts `other` in this transform's place (pose, parent, children).
         internal void MoveTo(Transform other)
         {
-            other.m_LocalPosition = m_LocalPosition;
-            other.m_LocalRotation = m_LocalRotation;
-            other.m_LocalScale = m_LocalScale;
+            other.CopyLocalPose(this);
             other.m_Parent = m_Parent;
             if (m_Parent is not null)
             {
@@ -164,5 +137,7 @@ namespace UnityEngine
         }
 
         private static float Divide(float a, float b) => b == 0f ? 0f : a / b;
+
+        private static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(Divide(a.x, b.x), Divide(a.y, b.y), Divide(a.z, b.z));
     }
 }

@@ -36,10 +36,10 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
+        // Its listeners are wired as in the inspector: kept by Instantiate, their targets pointed at the copy.
         [Serializable]
         public class ButtonClickedEvent
         {
-            // A listener wired as in the inspector: kept by Instantiate, its target pointed at the copy.
             [Serializable]
             public class PersistentCall // stand-in's own
             {
@@ -50,23 +50,6 @@ namespace UnityEngine.UI
             [SerializeField]
             private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-            [NonSerialized]
-            private List<Action> m_Calls;
-
-            public void AddListener(Action call)
-            {
-                if (m_Calls == null)
-                {
-                    m_Calls = new List<Action>();
-                }
-                m_Calls.Add(call);
-            }
-
-            public void RemoveAllListeners()
-            {
-                m_Calls?.Clear();
-            }
-
             // The host's way of wiring a button as a designer would, e.g. AddPersistentListener(panel.OnClickCraft).
             public void AddPersistentListener(Action call) // stand-in's own
             {
@@ -74,36 +57,18 @@ namespace UnityEngine.UI
                 {
                     throw new ArgumentException("A persistent listener must be a method without parameters of a UnityEngine.Object.");
                 }
-                if (m_PersistentCalls == null)
-                {
-                    m_PersistentCalls = new List<PersistentCall>();
-                }
-                m_PersistentCalls.Add(new PersistentCall { target = target, methodName = call.Method.Name });
+                (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = target, methodName = call.Method.Name });
             }
 
             public void Invoke()
             {
-                if (m_PersistentCalls != null)
+                foreach (PersistentCall pc in m_PersistentCalls?.ToArray() ?? new PersistentCall[0])
                 {
-                    foreach (PersistentCall pc in m_PersistentCalls.ToArray())
+                    MethodInfo method = pc.target == null ? null : pc.target.GetType().GetMethod(pc.methodName,
+                        BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    if (method != null)
                     {
-                        if (pc.target == null)
-                        {
-                            continue;
-                        }
-                        MethodInfo method = pc.target.GetType().GetMethod(pc.methodName,
-                            BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                        if (method != null)
-                        {
-                            ((Action)Delegate.CreateDelegate(typeof(Action), pc.target, method))();
-                        }
-                    }
-                }
-                if (m_Calls != null)
-                {
-                    foreach (Action call in m_Calls.ToArray())
-                    {
-                        call();
+                        ((Action)Delegate.CreateDelegate(typeof(Action), pc.target, method))();
                     }
                 }
             }
@@ -124,16 +89,8 @@ namespace UnityEngine.UI
         [SerializeField]
         private float m_Size = 0.2f;
 
-        public float value
-        {
-            get { return m_Value; }
-            set { m_Value = Mathf.Clamp01(value); }
-        }
+        public float value { set => m_Value = Mathf.Clamp01(value); }
 
-        public float size
-        {
-            get { return m_Size; }
-            set { m_Size = Mathf.Clamp01(value); }
-        }
+        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
     }
 }

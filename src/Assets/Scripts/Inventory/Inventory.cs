@@ -82,7 +82,6 @@ public class Inventory : MonoBehaviour
             if(!inventoryOpened)
             {
                 SelectSlot(selectedItemSlot);
-                selectedItemToolbar = itemsContainer.items[selectedItemSlot];
             }
             else if (selectedItemToolbar)
             {
@@ -251,5 +250,6 @@ public class Inventory : MonoBehaviour
         selectedItemSlot = slotToSelect;
 
         itemsContainer.items[slotToSelect]?.OnSelectInToolbar(player);
+        selectedItemToolbar = itemsContainer.items[slotToSelect];
     }
 }

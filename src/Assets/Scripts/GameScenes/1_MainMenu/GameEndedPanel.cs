@@ -37,6 +37,7 @@ public class GameEndedPanel : MonoBehaviour
     public void OnBackToMainMenu()
     {
         // Load the main menu scene
+        Time.timeScale = 1f;
         SceneManager.LoadScene(mainMenuSceneIndex);
     }
 }

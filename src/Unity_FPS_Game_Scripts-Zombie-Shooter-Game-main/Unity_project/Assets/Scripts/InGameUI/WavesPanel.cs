@@ -37,6 +37,7 @@ public class WavesPanel : MonoBehaviour
     private void WaveStartSpawningEvent(Direction direction, int numberOfZombiesInWave)
     {
         waveInfoText.text = "Enemies are comming!";
+        UpdateWaveCounterText();
     }
 
     private void SetTimerText(float timeToSet)

@@ -166,13 +166,7 @@ public static partial class GameScene
         return destroyable;
     }
 
-    private static BoxCollider Box(GameObject go, Vector3 size)
-    {
-        var box = go.AddComponent<BoxCollider>();
-        box.size = size;
-        box.center = new Vector3(0f, size.y / 2f, 0f);
-        return box;
-    }
+    private static BoxCollider Box(GameObject go, Vector3 size) => Box(go, size, new Vector3(0f, size.y / 2f, 0f), false);
 
     private static RuntimeAnimatorController ZombieController()
     {

@@ -84,6 +84,7 @@ public static partial class GameScene
             sets.Add(new RuntimeAnimatorController { name = ((AnimationSet)i).ToString() });
             sets[i].AddState(0, "Idle", 1f, true, true);
             sets[i].AddState((int)AnimatorLayer.WeaponsUsage, "Empty", 1f, true, true);
+            sets[i].AddState((int)AnimatorLayer.WeaponsUsage, "TakeItem", 0.3f);
         }
         sets[1].AddState(0, "Chop", 0.5f);
         sets[2].AddState((int)AnimatorLayer.WeaponsUsage, "Attack", 0.5f);
@@ -137,6 +138,7 @@ public static partial class GameScene
         var held = item.gameObject.AddComponent<PlaceInHandWhenSelected>();
         held.hand = hand;
         held.animationSetType = animations;
+        held.onPutInHandAnimationTrigger = "TakeItem";
         held.positionWhenInHand = new Vector3(0f, 0.1f, 0.1f);
         held.rotationWhenInHand = new Vector3(10f, 0f, 0f);
     }

@@ -141,12 +141,13 @@ public class GatheringCraftingTests
         Assert.Contains("FuelText \"6 / 10\"", fire);
         Assert.Contains("FuelSlot0\n        Icon [Wood]\n        Count \"3\"", fire);
 
-        Play.Do("wait 2");
-        Assert.Contains("CookedSlot0\n        Icon [CookedMeat]", Play.Do("show"));
         Play.Do("key E");
         string closed = Play.Do("show");
         Assert.DoesNotContain("CampfireUI", closed);
         Assert.DoesNotContain("InventorySlot0", closed.Replace("InventorySlot0(Clone)", ""));
+
+        Play.Do("wait 2", "key E");
+        Assert.Contains("CookedSlot0\n        Icon [CookedMeat]", Play.Do("show"));
     }
 
     [Fact]

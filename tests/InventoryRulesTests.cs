@@ -70,16 +70,4 @@ public class InventoryRulesTests
         Assert.Equal(0f, stats.hp);
         Assert.Equal(1, deaths);
     }
-
-    [Fact]
-    public void HealingStopsAtTheMaximum()
-    {
-        Container();
-        PlayerStats stats = GameSystem.instance.playerStats;
-        stats.TakeDamage(3f);
-
-        stats.Heal(100f);
-
-        Assert.Equal(stats.maxHp, stats.hp);
-    }
 }

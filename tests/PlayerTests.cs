@@ -96,8 +96,9 @@ public class PlayerTests
         Transform sword = Slot(0).transform;
         Assert.Equal(Player.playerHandRight.transform, sword.parent);
         Assert.True(sword.gameObject.activeSelf);
-        Assert.Equal(GameSystem.instance.animationSets[(int)GameSystem.AnimationSetType.MeleeWeaponAnimations],
-            Player.GetComponent<Animator>().runtimeAnimatorController);
+        Animator animator = Player.GetComponent<Animator>();
+        Assert.Equal(GameSystem.instance.animationSets[(int)GameSystem.AnimationSetType.MeleeWeaponAnimations], animator.runtimeAnimatorController);
+        Assert.True(animator.GetCurrentAnimatorStateInfo((int)AnimatorLayer.WeaponsUsage).IsName("TakeItem"));
 
         Play.Do("key Alpha0");
         Assert.Null(sword.parent);

@@ -211,10 +211,7 @@ namespace UnityEngine
                 else if (before[i] && !after)
                 {
                     coroutines.RemoveAll(c => c.owner.gameObject == go);
-                    foreach (Component component in go.components.ToList().Where(c => c.awakened && c is Behaviour b && b.enabled))
-                    {
-                        Invoke(component, "OnDisable");
-                    }
+                    go.components.ToList().ForEach(component => Disable(component, true));
                 }
             }
         }

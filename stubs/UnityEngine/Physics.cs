@@ -225,7 +225,7 @@ namespace UnityEngine
                 if (go == null || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
                 foreach (Collider c in go.GetComponents<Collider>())
                 {
-                    if (!c.enabled || c.isTrigger || !c.HasShape) continue;
+                    if (!c.Solid) continue;
                     Bounds b = c.bounds;
                     if (!b.Contains(origin) && b.IntersectRay(ray, out float distance) && distance >= 0f && distance <= bestDistance)
                     {
@@ -243,9 +243,10 @@ namespace UnityEngine
             foreach (Collider own in body.GetComponentsInChildren<Collider>())
             {
                 if (!own.Solid) continue;
+                Bounds box = own.bounds;
                 foreach (Collider other in colliders)
                 {
-                    if (other.Solid && other.attachedRigidbody == null && !ignored.Contains(new Pair(own, other)) && own.bounds.Intersects(other.bounds))
+                    if (other.Solid && other.attachedRigidbody == null && !ignored.Contains(new Pair(own, other)) && box.Intersects(other.bounds))
                     {
                         return true;
                     }

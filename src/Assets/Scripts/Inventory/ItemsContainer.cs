@@ -33,9 +33,7 @@ public class ItemsContainer : MonoBehaviour
         {
             if (items[i] && items[i].Id == item.Id && items[i].itemCount < item.ItemCountMax)
             {
-                int moved = Mathf.Min(item.ItemCountMax - items[i].itemCount, item.itemCount);
-                items[i].itemCount += moved;
-                item.itemCount -= moved;
+                StackOnto(item, items[i]);
                 if (updateSlots)
                 {
                     UpdateItemSlot(i);
@@ -107,9 +105,7 @@ public class ItemsContainer : MonoBehaviour
 
         if (other && other.Id == item.Id)
         {
-            int moved = Mathf.Min(other.ItemCountMax - other.itemCount, item.itemCount);
-            other.itemCount += moved;
-            item.itemCount -= moved;
+            StackOnto(item, other);
             if (item.itemCount == 0)
             {
                 Destroy(item.gameObject);
@@ -123,6 +119,14 @@ public class ItemsContainer : MonoBehaviour
         }
         UpdateItemSlot(index);
         target.UpdateItemSlot(targetIndex);
+    }
+
+    // Moves as much of item as the stack of the same Id has room for.
+    private static void StackOnto(Item item, Item stack)
+    {
+        int moved = Mathf.Min(stack.ItemCountMax - stack.itemCount, item.itemCount);
+        stack.itemCount += moved;
+        item.itemCount -= moved;
     }
 
     private bool Accepts(int index, Item item)

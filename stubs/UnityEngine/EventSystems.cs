@@ -39,7 +39,7 @@ namespace UnityEngine.EventSystems
             Vector3 p = handler.transform.position;
             Input.mousePosition = new Vector3(p.x, p.y, 0f);
             bool handled = false;
-            foreach (Behaviour c in Handlers(handler, IsClickHandler).Where(c => c.isActiveAndEnabled))
+            foreach (Behaviour c in Handlers(handler, IsClickHandler))
             {
                 if (c is Button button)
                 {

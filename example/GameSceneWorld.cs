@@ -217,6 +217,7 @@ public static partial class GameScene
 
     private static void BuildSpawner(GameObject waveZombie)
     {
+        new GameObject("CurrentWaveController").AddComponent<CurrentWaveController>();
         var go = new GameObject("Spawner");
         spawner = go.AddComponent<Spawner>();
         spawner.worldGenerator = worldGenerator;

@@ -158,7 +158,9 @@ public class CombatWavesTests
         Play.Do("wait 20");
         Assert.Equal(2, Spawner.currWave);
         Play.Do("wait 5.5");
-        Assert.Contains("\"Wave: 2/3\"", Play.Do("show"));
+        string screen = Play.Do("show");
+        Assert.Contains("\"Wave: 2/3\"", screen);
+        Assert.Contains("\"Enemies are comming!\"", screen);
         Assert.Equal(4, All("WaveZombie(Clone)").Count);
     }
 
@@ -181,7 +183,7 @@ public class CombatWavesTests
     [InlineData("player", "You died")]
     [InlineData("building", "The Main Building has Fallen")]
     [InlineData("waves", "You win!")]
-    public void TheEndOfTheGameShowsItsPanelStopsTimeAndLeadsBackToTheMenu(string end, string text)
+    public void TheEndOfTheGameShowsItsPanelStopsTimeAndLeadsBackToTheMenuAndANewGame(string end, string text)
     {
         Play.Start(1);
         if (end == "player") Stats.TakeDamage(100f);
@@ -196,19 +198,29 @@ public class CombatWavesTests
         Play.Do("press BackToMainMenuButton", "wait 0.1");
         Assert.Contains("PlayButton", Play.Do("show"));
         Assert.Equal(1f, Time.timeScale);
+
+        Play.Do("scene 1", "wait 5.5");
+        All("WaveZombie(Clone)").ForEach(z => z.GetComponent<UnitStats>().TakeDamage(3f));
+        Play.Do("wait 6");
+        Assert.Contains("\"Wave: 2/3\"", Play.Do("show"));
+        Stats.TakeDamage(100f);
+        Play.Do("wait 0.1");
+        Assert.Contains("GameResultText \"You died\"", Play.Do("show"));
     }
 
     [Fact]
-    public void SingletonsAreMadeOnDemandAndKeptAcrossScenesAndTheSpriteFacesTheCamera()
+    public void SingletonsAreTheScenesOrMadeOnDemandAndTheSpriteFacesTheCamera()
     {
-        Play.Start(0);
+        Play.Start(1);
+        Assert.Same(Play.Find<CurrentWaveController>("CurrentWaveController"), CurrentWaveController.Instance);
+        ItemsDatabase database = ItemsDatabase.instance;
+        Play.Do("scene 0");
+        Assert.Empty(All("CurrentWaveController"));
         CurrentWaveController waves = CurrentWaveController.Instance;
         Assert.Same(waves, CurrentWaveController.Instance);
         Assert.Single(All("CurrentWaveController"));
 
-        Play.Do("scene 1");
-        ItemsDatabase database = ItemsDatabase.instance;
-        Play.Do("scene 0", "scene 1", "wait 0.1");
+        Play.Do("scene 1", "wait 0.1");
         Assert.Same(database, ItemsDatabase.instance);
         Assert.Single(All("ItemsDatabase"));
 

@@ -36,6 +36,7 @@ public class WavesPanel : MonoBehaviour
 
     private void WaveStartSpawningEvent(Direction direction, int numberOfZombiesInWave)
     {
+        timeUntilNextWave = 0;
         waveInfoText.text = "Enemies are comming!";
         UpdateWaveCounterText();
     }

@@ -145,7 +145,7 @@ public static partial class GameScene
         stone.Icon = Sprite.Blank("Stone");
         stone.canPickUp = false;
         rock.GetComponent<InteractiveObject>().CanInteract = false;
-        Box(rock, new Vector3(1f, 0.8f, 1f));
+        GroundBox(rock, new Vector3(1f, 0.8f, 1f));
         return Engine.MakePrefab(rock);
     }
 
@@ -153,7 +153,7 @@ public static partial class GameScene
     {
         var bush = new GameObject("Bush");
         Destroyable(bush, DestroyableObject.DestroyableType.Any, 10f).objectToDrop = rawFoodPrefab;
-        Box(bush, new Vector3(1f, 1f, 1f));
+        GroundBox(bush, new Vector3(1f, 1f, 1f));
         return Engine.MakePrefab(bush);
     }
 
@@ -167,6 +167,13 @@ public static partial class GameScene
     }
 
     private static BoxCollider Box(GameObject go, Vector3 size) => Box(go, size, new Vector3(0f, size.y / 2f, 0f), false);
+
+    // What stands on the flat terrain (up to yMaxFlatTerrain high) reaches down to the ground that the player walks on.
+    private static BoxCollider GroundBox(GameObject go, Vector3 size)
+    {
+        float below = worldGenerator.properties.yMaxFlatTerrain;
+        return Box(go, size + Vector3.up * below, new Vector3(0f, (size.y - below) / 2f, 0f), false);
+    }
 
     private static RuntimeAnimatorController ZombieController()
     {

@@ -18,13 +18,14 @@ public class GatheringCraftingTests
         Play.Do("key E", "key Alpha1", "mouse 960 900", "wait 0.4");
     }
 
-    // A tree of the generated world, moved into the player's reach in front of it.
-    private static DestroyableObject TreeInFront()
+    // An object of the generated world, moved into the player's reach in front of it, at its height on the terrain.
+    private static DestroyableObject InFront(Transform worldObject)
     {
-        Transform tree = Play.Find("Trees").transform.GetChild(0);
-        tree.position = Player.transform.position + Player.transform.forward * 1.5f;
-        return tree.GetComponent<DestroyableObject>();
+        worldObject.position = Player.transform.position + Player.transform.forward * 1.5f + Vector3.up * worldObject.position.y;
+        return worldObject.GetComponent<DestroyableObject>();
     }
+
+    private static DestroyableObject TreeInFront() => InFront(Play.Find("Trees").transform.GetChild(0));
 
     private static int Count(string name) => Engine.SceneObjects.Count(go => go.name == name);
 
@@ -66,15 +67,21 @@ public class GatheringCraftingTests
     }
 
     [Fact]
-    public void APickaxeDoesNothingToATree()
+    public void APickaxeDoesNothingToATreeAndBreaksABushThatDropsMeat()
     {
         Play.Start(1);
         TakeIntoHand("W A", 0.5f);
         DestroyableObject tree = TreeInFront();
 
         Play.Do("click", "wait 0.6");
-
         Assert.Equal(tree.maxHealth, tree.health);
+
+        tree.transform.position += Vector3.right * 10f;
+        DestroyableObject bush = InFront(Play.Find("Bush(Clone)").transform);
+        int meat = Count("RawMeat(Clone)");
+        Play.Do("click", "wait 0.6");
+        Assert.True(bush == null);
+        Assert.Equal(meat + 1, Count("RawMeat(Clone)"));
     }
 
     [Fact]
@@ -95,13 +102,15 @@ public class GatheringCraftingTests
     }
 
     [Fact]
-    public void ARockDropsItselfAsAPickableStoneAndIsWholeAgain()
+    public void ThePickaxeBreaksARockThatDropsItselfAsAPickableStoneAndIsWholeAgain()
     {
         Play.Start(1);
-        DestroyableObject rock = Play.Find("Rock(Clone)").GetComponent<DestroyableObject>();
+        TakeIntoHand("W A", 0.5f);
+        DestroyableObject rock = InFront(Play.Find("Rock(Clone)").transform);
 
-        rock.TakeDamage(rock.maxHealth, true);
-        Play.Do("wait 0.1");
+        Play.Do("click", "wait 0.6");
+        Assert.Equal(10f, rock.health);
+        Play.Do("click", "wait 0.1");
 
         Assert.True(rock.GetComponent<Item>().canPickUp && rock.gameObject.activeSelf);
         Assert.Equal(rock.maxHealth, rock.health);

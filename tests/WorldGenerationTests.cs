@@ -25,6 +25,10 @@ public class WorldGenerationTests
         Assert.Equal(new[] { "(0, 23)", "(23, 0)", "(0, -23)", "(-23, 0)" },
             Play.Find("World").transform.Cast<Transform>().Where(t => t.GetComponent<SpawningPlatform>()).Select(t => $"({t.position.x}, {t.position.z})"));
         Assert.True(Play.Find("World").GetComponent<UnityEngine.AI.NavMeshSurface>().built);
+        List<Vector3> terrain = Play.Find("Chunks").transform.Cast<Transform>()
+            .SelectMany(chunk => chunk.GetComponent<MeshFilter>().mesh.vertices.Select(v => chunk.position + v)).ToList();
+        Assert.All(terrain.Where(p => Flat(p) < 7.7f), p => Assert.True(p.y <= 0.5f));
+        Assert.Contains(terrain, p => p.y > 2f);
 
         Play.Start(1);
         Assert.Equal(trees, Positions("Trees"));

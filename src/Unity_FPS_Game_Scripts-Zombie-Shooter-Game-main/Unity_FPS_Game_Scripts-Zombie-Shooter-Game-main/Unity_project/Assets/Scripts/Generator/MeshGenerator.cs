@@ -21,7 +21,7 @@ public class MeshGenerator
         float spawnSafeSpaceFromObjectsSqrDistance = Mathf.Pow(radiusFromSpawnNoMountains, 2);
         for (int z = 0; z < numbOfVertsPerLine; z++)
         {
-            float sqrPowZDistance = Mathf.Pow(z - mapCentre.y, 2);
+            float sqrPowZDistance = Mathf.Pow(z + offsetZ - mapCentre.y, 2);
             for (int x = 0; x < numbOfVertsPerLine; x++)
             {
                 float randomOffsetZ = proparties.tileMaxOffset != 0 ? (float)random.Next((int)(-proparties.tileMaxOffset * 10000), (int)(proparties.tileMaxOffset * 10000)) / 10000 : 0;
@@ -29,7 +29,7 @@ public class MeshGenerator
 
                 float yPosition = proparties.yMaxMountain * terrainCurve.Evaluate(noiseMapMountain[z + offsetZ, x + offsetX]);
                 if (yPosition == 0 || !proparties.enableMountains ||
-                    sqrPowZDistance + Mathf.Pow(x - mapCentre.x, 2) < spawnSafeSpaceFromObjectsSqrDistance)
+                    sqrPowZDistance + Mathf.Pow(x + offsetX - mapCentre.x, 2) < spawnSafeSpaceFromObjectsSqrDistance)
                 {
                     yPosition = noiseMapFlat[z + offsetZ, x + offsetX] * proparties.yMaxFlatTerrain;
                 }

@@ -29,5 +29,7 @@ public static class MainMenuScene
         Ui.Button("NextButton", window.transform, 1120f, 580f, ">", settings.OnNextResolutionButton);
         settings.fullscreenToggle = Ui.Panel("FullscreenToggle", window.transform, 960f, 520f, 40f, 40f).AddComponent<Toggle>();
         settings.applyButton = Ui.Button("ApplyButton", window.transform, 960f, 440f, "Apply", settings.OnApplyButton).gameObject;
+        window.SetActive(false);
+        mainMenu.graphicsSettingsMenu = window;
     }
 }

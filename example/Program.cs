@@ -193,6 +193,9 @@ public static class Program
         text.Append(' ', level * 2).Append(t.name)
             .Append(FormattableString.Invariant($" ({p.x:0.0}, {p.y:0.0}, {p.z:0.0})"))
             .Append(t.childCount > 0 ? $" [{t.childCount}]" : "")
+            .Append(t.GetComponent<ParticleSystem>() is ParticleSystem fire && fire
+                ? (fire.emission.enabled ? FormattableString.Invariant($" (particles {fire.emission.rateOverTimeMultiplier:0.0}/s)") : " (particles off)")
+                : "")
             .Append(t.gameObject.activeSelf ? "" : " (inactive)")
             .Append('\n');
         if (level + 1 < depth)

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -136,19 +138,22 @@ public class GatheringCraftingTests
     }
 
     [Fact]
-    public void APlacedCampfireBurnsFuelAndCooks()
+    public void ACampfireFromTheGroundPlacedBurnsFuelInItsFireAndCooks()
     {
         Play.Start(1);
         Player.inventory.AddItem(Play.NewItem("Wood", 5));
         Player.inventory.AddItem(Play.NewItem("RawMeat", 1));
-        Player.inventory.AddItem(Play.NewItem("Campfire"));
-        Play.Do("key Alpha3", "mouse 1000 580", "wait 0.1", "click", "key Alpha4", "key E");
+        Play.Walk("S A", 1f);
+        Play.Do("key E", "key Alpha3", "mouse 1000 580", "wait 0.1", "click", "key Alpha4", "key E");
         Assert.Contains("FuelText \"0 / 10\"", Play.Do("show"));
+        Assert.Contains("(particles off)", Play.Do("tree 2"));
 
         Play.Do("drag InventorySlot0 FuelSlot0", "drag InventorySlot1 CookSlot0", "wait 0.5");
         string fire = Play.Do("show");
         Assert.Contains("FuelText \"6 / 10\"", fire);
         Assert.Contains("FuelSlot0\n        Icon [Wood]\n        Count \"3\"", fire);
+        string rate = Regex.Match(Play.Do("tree 2"), @"\(particles (\S+)/s\)").Groups[1].Value;
+        Assert.InRange(float.Parse(rate, CultureInfo.InvariantCulture), 5f, 6f);
 
         Play.Do("key E");
         string closed = Play.Do("show");
@@ -157,6 +162,8 @@ public class GatheringCraftingTests
 
         Play.Do("wait 2", "key E");
         Assert.Contains("CookedSlot0\n        Icon [CookedMeat]", Play.Do("show"));
+        Play.Do("key E", "wait 20");
+        Assert.Contains("(particles off)", Play.Do("tree 2"));
     }
 
     [Fact]

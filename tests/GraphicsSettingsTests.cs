@@ -7,13 +7,13 @@ public class GraphicsSettingsTests
     public void AppliedSettingsAreSavedAndAppliedAtTheNextStart()
     {
         Play.Start(0);
-        Play.Do("press NextButton", "press FullscreenToggle", "press ApplyButton");
+        Play.Do("press OptionsButton", "press NextButton", "press FullscreenToggle", "press ApplyButton");
 
         Assert.False(Play.Find("GraphicsSettingsMenu").activeSelf);
         Assert.Equal((2560, 1440, true), (Screen.width, Screen.height, Screen.fullScreen));
 
         Play.Start(0, freshSettings: false);
-        string screen = Play.Do("show");
+        string screen = Play.Do("press OptionsButton", "show");
         Assert.StartsWith("Screen 2560x1440 fullscreen\n", screen);
         Assert.Contains("ResolutionText \"2560x1440\"", screen);
         Assert.Contains("FullscreenToggle [x]", screen);
@@ -23,7 +23,7 @@ public class GraphicsSettingsTests
     public void ResolutionsWrapAroundAtBothEnds()
     {
         Play.Start(0);
-        Play.Do("press NextButton", "press NextButton");
+        Play.Do("press OptionsButton", "press NextButton", "press NextButton");
         Assert.Contains("\"1280x720\"", Play.Do("show"));
 
         Play.Do("press PrevButton");
@@ -38,14 +38,14 @@ public class GraphicsSettingsTests
 
         Play.Start(0, freshSettings: false);
 
-        Assert.Contains("ResolutionText \"1280x720\"", Play.Do("show"));
+        Assert.Contains("ResolutionText \"1280x720\"", Play.Do("press OptionsButton", "show"));
     }
 
     [Fact]
     public void TheDraggedWindowStaysInsideTheScreen()
     {
         Play.Start(0);
-        Play.Do("drag GraphicsSettingsMenu 5000 -100");
+        Play.Do("press OptionsButton", "drag GraphicsSettingsMenu 5000 -100");
         Assert.Equal(new Vector3(1670f, 150f, 0f), Play.Find("GraphicsSettingsMenu").transform.position);
 
         Play.Do("drag GraphicsSettingsMenu -100 5000");

@@ -72,6 +72,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [SerializeField] private float rateOverTime = 10f;
+        [SerializeField] private bool emissionEnabled = true;
 
         public EmissionModule emission => new EmissionModule(this);
 
@@ -81,6 +82,8 @@ namespace UnityEngine
             private readonly ParticleSystem m_System;
 
             internal EmissionModule(ParticleSystem system) => m_System = system;
+
+            public bool enabled { get => m_System.emissionEnabled; set => m_System.emissionEnabled = value; }
 
             public float rateOverTimeMultiplier { get => m_System.rateOverTime; set => m_System.rateOverTime = value; }
         }

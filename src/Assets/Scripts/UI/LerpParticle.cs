@@ -14,6 +14,10 @@ public class LerpParticle
     public void Lerp(float t)
     {
         ParticleSystem.EmissionModule emission = particleSystem.emission;
-        emission.rateOverTimeMultiplier = Mathf.Lerp(0f, rateOverTimeMultiplier, t);
+        emission.enabled = t > 0f;
+        if (emission.enabled)
+        {
+            emission.rateOverTimeMultiplier = Mathf.Lerp(0f, rateOverTimeMultiplier, t);
+        }
     }
 }

@@ -3,6 +3,7 @@ using UnityEngine;
 public class MainMenu : MonoBehaviour
 {
     public GameObject worldSetupPanel;
+    public GameObject graphicsSettingsMenu;
 
     void Awake()
     {
@@ -19,6 +20,7 @@ public class MainMenu : MonoBehaviour
 
     public void OnOptionsButton()
     {
+        graphicsSettingsMenu.active = true;
     }
 
     public void OnQuitButton()

@@ -151,7 +151,7 @@ public static class Program
                     break;
                 case Image image:
                     line.Append(image.sprite ? $" [{image.sprite.name}]" : "");
-                    line.Append(image.color != Color.white ? $" (colour {image.color.r:0.##},{image.color.g:0.##},{image.color.b:0.##})" : "");
+                    line.Append(image.color != Color.white ? FormattableString.Invariant($" (colour {image.color.r:0.##},{image.color.g:0.##},{image.color.b:0.##})") : "");
                     break;
                 case Toggle toggle:
                     line.Append(toggle.isOn ? " [x]" : " [ ]");

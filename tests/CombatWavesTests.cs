@@ -42,6 +42,10 @@ public class CombatWavesTests
 
         Play.Do("click", "wait 0.2");
         Assert.Equal(2f, zombie.hp);
+        // Stepping out of the blade and back in does not cut the cooldown short.
+        ZombieInFront(6f);
+        Play.Do("wait 0.04");
+        ZombieInFront(1f);
         Play.Do("wait 0.2");
         Assert.Equal(2f, zombie.hp);
         Play.Do("wait 1");
@@ -107,6 +111,21 @@ public class CombatWavesTests
         Assert.False(zombie.GetComponent<Collider>().enabled);
         Play.Do("wait 2.5");
         Assert.True(zombie == null);
+    }
+
+    [Fact]
+    public void AZombieOnRaisedGroundAttacksTheBuildingInFront()
+    {
+        Play.Start(1);
+        Player.transform.position = new Vector3(8f, 0f, -8f);
+        DestroyableObject building = Play.Find<DestroyableObject>("MainBuilding");
+        GameObject zombie = All("Zombie(Clone)")[0];
+        zombie.GetComponent<NavMeshAgent>().Warp(new Vector3(0f, 1f, -2.5f));
+        zombie.transform.rotation = Quaternion.identity;
+
+        Play.Do("wait 1.5");
+
+        Assert.True(building.health < building.maxHealth);
     }
 
     [Fact]

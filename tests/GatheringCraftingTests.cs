@@ -141,7 +141,7 @@ public class GatheringCraftingTests
     public void ACampfireFromTheGroundPlacedBurnsFuelInItsFireAndCooks()
     {
         Play.Start(1);
-        Player.inventory.AddItem(Play.NewItem("Wood", 5));
+        Player.inventory.AddItem(Play.NewItem("Wood", 4));
         Player.inventory.AddItem(Play.NewItem("RawMeat", 1));
         Play.Walk("S A", 1f);
         Play.Do("key E", "key Alpha3", "mouse 1000 580", "wait 0.1", "click", "key Alpha4", "key E");
@@ -150,10 +150,10 @@ public class GatheringCraftingTests
 
         Play.Do("drag InventorySlot0 FuelSlot0", "drag InventorySlot1 CookSlot0", "wait 0.5");
         string fire = Play.Do("show");
-        Assert.Contains("FuelText \"6 / 10\"", fire);
-        Assert.Contains("FuelSlot0\n        Icon [Wood]\n        Count \"3\"", fire);
+        Assert.Contains("FuelText \"9 / 10\"", fire);
+        Assert.Contains("FuelSlot0\n        Icon [Wood]\n      FuelSlot1", fire);
         string rate = Regex.Match(Play.Do("tree 2"), @"\(particles (\S+)/s\)").Groups[1].Value;
-        Assert.InRange(float.Parse(rate, CultureInfo.InvariantCulture), 5f, 6f);
+        Assert.InRange(float.Parse(rate, CultureInfo.InvariantCulture), 8f, 9f);
 
         Play.Do("key E");
         string closed = Play.Do("show");

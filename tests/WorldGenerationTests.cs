@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -33,11 +34,39 @@ public class WorldGenerationTests
         Play.Start(1);
         Assert.Equal(trees, Positions("Trees"));
 
+        // A copy made while playing is not validated, as in a built game: it keeps the limit for trees that it was given.
         WorldGenerator generator = Play.Find("World").GetComponent<WorldGenerator>();
+        WorldGenerator copy = UnityEngine.Object.Instantiate(generator);
+        Engine.Step();
+        Assert.Equal(trees, copy.transform.Cast<Transform>().Where(t => t.name == "Trees").SelectMany(t => t.Cast<Transform>()).Select(t => t.position));
+        UnityEngine.Object.Destroy(copy.gameObject);
+
         generator.seed = 7;
+        generator.objectsToSpawnOnAllBiomes[0].objectsPerOneField = 0.4f;
+        generator.enemiesToSpawn[0].objectsPerOneField = 0.05f;
         generator.GenerateWorld();
         Engine.Step();
         Assert.NotEqual(trees, Positions("Trees"));
+        List<Vector2> taken = Positions("NonBiomeObjects").Select(p => new Vector2(p.x, p.z)).ToList();
+        Assert.All(Positions("Enemies"), p => Assert.DoesNotContain(new Vector2(Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.z)), taken));
+    }
+
+    [Fact]
+    public void ValidationLeavesOnlyBiomeStartPointsThatFitOnABigMap()
+    {
+        Engine.Reset();
+        Scenes.Register();
+        Engine.RegisterScene(1, () =>
+        {
+            GameScene.Build();
+            WorldGenerator generator = Play.Find<WorldGenerator>("World");
+            generator.properties.mapSize = 200;
+            generator.minSpaceBetweenBiome = 9;
+            generator.numbOfBiomeStartPoints = 1000;
+        });
+
+        Assert.True(Task.Run(() => Program.Load(1)).Wait(System.TimeSpan.FromSeconds(30)), "the world is still being generated");
+        Assert.Equal(400, Play.Find("Chunks").transform.childCount);
     }
 
     [Fact]

@@ -42,7 +42,7 @@ public class CampfireFuel
         if (selectedFuelItem)
         {
             var selectedFuel = selectedFuelItem.GetComponent<Fuel>();
-            if (selectedFuel.value > fuelMax - fuel || FuelPercentage() < 0.5f)
+            if (selectedFuel.value <= fuelMax - fuel || FuelPercentage() < 0.5f)
             {
                 fuel += selectedFuel.value;
                 if (fuel > fuelMax)

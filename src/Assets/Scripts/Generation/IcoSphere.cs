@@ -140,7 +140,7 @@ public class IcoSphere
 		{
 			float value = Noise.Noise3D(vertices[i].x + seed, vertices[i].y + seed, vertices[i].z + seed);
 			if (value > maxNoise) maxNoise = value;
-			else if (value < minNoise) minNoise = value;
+			if (value < minNoise) minNoise = value;
 			noiseValues[i] = value;
 		}
 

@@ -61,6 +61,7 @@ public class WorldGenerator : MonoBehaviour
 
     private Random random;
 
+    [SerializeField, HideInInspector]
     private float terrainMaxHeightToPlaceTree;
 
     public int seed = -1;
@@ -125,9 +126,9 @@ public class WorldGenerator : MonoBehaviour
         if (minSpaceBetweenBiome <= 0) minSpaceBetweenBiome = 1;
 
         if (numbOfBiomeStartPoints >
-            Mathf.Pow(properties.mapSize / (minSpaceBetweenBiome + 1) - 1, 2) - biomes.Length)
+            Mathf.Pow(properties.mapSize / (2 * minSpaceBetweenBiome), 2) - biomes.Length)
         {
-            numbOfBiomeStartPoints = (int) Mathf.Pow(properties.mapSize / (minSpaceBetweenBiome + 1) - 1, 2) -
+            numbOfBiomeStartPoints = (int) Mathf.Pow(properties.mapSize / (2 * minSpaceBetweenBiome), 2) -
                                      biomes.Length;
         }
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 [RequireComponent(typeof(ItemsContainer))]
 public class Inventory : MonoBehaviour
 {
-    public Color selectedToolbarSlotColor = new Color(239, 183, 0, 255);
+    public Color selectedToolbarSlotColor = new Color(239 / 255f, 183 / 255f, 0f, 1f);
 
     public GameObject slotsHolder;
     public GameObject inventory;

@@ -91,12 +91,12 @@ public class MakeDamageOnHit : MonoBehaviour
         {
             if ((playerTarget == true && unitStats.isPlayer == true) || (enemyTarget == true && unitStats.isPlayer == false))
             {
-                unitStats.TakeDamage(damage);
-
                 int index = hittedColliders.FindIndex(c => c == other);
 
                 if (index >= 0)
                     return;
+
+                unitStats.TakeDamage(damage);
 
                 AddColiderToList(other);
 

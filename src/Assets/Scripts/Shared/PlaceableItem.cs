@@ -54,6 +54,7 @@ public class PlaceableItem : MonoBehaviour
 
         if (!createdFromPreview)
         {
+            canInteractWhenPlaced = OnInteractWhenPlacedEvent != null;
             // IMPORTANT!
             // If object has activated interaction (OnIneractWhenPlacedEvent) subscribe to this event
             if (state == PlaceableItemState.Placed && !canInteractWhenPlaced)

@@ -25,7 +25,7 @@ public class ToolItem : MonoBehaviour
 
         Vector3 playerForwardDir = player.transform.TransformDirection(Vector3.forward);
         // compensate y of raycast
-        playerForwardDir.y = player.transform.position.y;
+        playerForwardDir.y = 0;
         RaycastHit hit;
         if (Physics.Raycast(player.transform.position, playerForwardDir, out hit, range, ~GameLayers.DestroyableObjects))
         {

@@ -155,7 +155,7 @@ public class ZombieMovementController : MonoBehaviour
     void AttackObjectInFront()
     {
         var forwardVector = transform.TransformDirection(Vector3.forward);
-        forwardVector.y = transform.position.y;
+        forwardVector.y = 0;
         if (Physics.Raycast(transform.position, forwardVector, out RaycastHit hit, attackMeleeRange, ~(GameLayers.DestroyableObjects)))
         {
             GameObject destroyableObject = Algorithm.GetFirstParentWithTag(hit.collider.gameObject,

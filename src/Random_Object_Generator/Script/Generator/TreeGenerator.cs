@@ -158,7 +158,7 @@ public class TreeGenerator
         }
 
         // Odstęp między gałezami
-        float angleDifference = (numbOfBranches > 0) ? (360 / numbOfBranches) : 0;
+        float angleDifference = (numbOfBranches > 0) ? (360f / numbOfBranches) : 0;
 
         // Kierunek pierwszej gałezi
         Vector3 directionBranch = Vector3.LerpUnclamped(direction, directionNormal, treeProperties.branchAngle / 90);

@@ -214,6 +214,8 @@ public class MapObjectsGenerator
                 objectToPlace.transform.position -= new Vector3(this.properties.mapSize / 2, 0, this.properties.mapSize / 2);
 
                 availablePoints[randomNumber] = null;
+                var biomePoints = biomeAvailablePoints[worldGenerator.GetTileType()[(int)((Vector2)vectorPos).y, (int)((Vector2)vectorPos).x]];
+                biomePoints[biomePoints.IndexOf(vectorPos)] = null;
                 currAvailablePoints--;
             }
 

@@ -14,6 +14,7 @@ public class MapObjectsGenerator
     private List<Vector2?>[] biomeAvailablePoints;
     private int[] availablePointsNumber;
     private int[] minAvailablePoints;
+    private HashSet<Vector2> nonBiomeObjectsPoints = new HashSet<Vector2>();
     private readonly Vector2 mapCentre;
 
     public MapObjectsGenerator(WorldGenerator worldGeneratorParent)
@@ -214,8 +215,7 @@ public class MapObjectsGenerator
                 objectToPlace.transform.position -= new Vector3(this.properties.mapSize / 2, 0, this.properties.mapSize / 2);
 
                 availablePoints[randomNumber] = null;
-                var biomePoints = biomeAvailablePoints[worldGenerator.GetTileType()[(int)((Vector2)vectorPos).y, (int)((Vector2)vectorPos).x]];
-                biomePoints[biomePoints.IndexOf(vectorPos)] = null;
+                nonBiomeObjectsPoints.Add((Vector2)vectorPos);
                 currAvailablePoints--;
             }
 
@@ -250,7 +250,7 @@ public class MapObjectsGenerator
         {
             for (int x = 0; x < biomeAvailablePoints[y].Count; x++)
             {
-                if (biomeAvailablePoints[y][x] != null && Vector2.Distance((Vector2)biomeAvailablePoints[y][x], (Vector2)mapCentre) > spawnSafeSpaceFromMonsterOnStart)
+                if (biomeAvailablePoints[y][x] != null && !nonBiomeObjectsPoints.Contains((Vector2)biomeAvailablePoints[y][x]) && Vector2.Distance((Vector2)biomeAvailablePoints[y][x], (Vector2)mapCentre) > spawnSafeSpaceFromMonsterOnStart)
                 {
                     availablePointsForZombies.Add((Vector2)biomeAvailablePoints[y][x]);
                     continue;

@@ -10,7 +10,7 @@ public class DisableZombieWhenTooFar : MonoBehaviour
 
     bool componentsDisabled = false;
     Animator animator;
-    Collider zombieColider;
+    Collider zombieCollider;
     ZombieMovementController zombieMovementController;
 
     private void Awake()
@@ -25,7 +25,7 @@ public class DisableZombieWhenTooFar : MonoBehaviour
         }
 
         animator = GetComponent<Animator>();
-        zombieColider = GetComponent<Collider>();
+        zombieCollider = GetComponent<Collider>();
         zombieMovementController = GetComponent<ZombieMovementController>();
     }
     void Update()
@@ -53,7 +53,7 @@ public class DisableZombieWhenTooFar : MonoBehaviour
             zombieRenderer.enabled = !toDisable;
         }
         animator.enabled = !toDisable;
-        zombieColider.enabled = !toDisable;
+        zombieCollider.enabled = !toDisable;
         zombieMovementController.enabled = !toDisable;
         componentsDisabled = toDisable;
     }

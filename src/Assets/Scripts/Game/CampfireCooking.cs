@@ -52,13 +52,13 @@ public class CampfireCooking
         }
     }
 
-    private bool MoveCookedItem(bool campFireIsOpen)
+    private bool MoveCookedItem(bool campfireIsOpen)
     {
         if (containerCooked.CanAddItem(selectedCookable.cookResult.Id, selectedCookable.cookResult.ItemCountMax, 1))
         {
             var cookResult = GameObject.Instantiate(selectedCookable.cookResult);
-            containerCooked.AddItem(cookResult, campFireIsOpen);
-            containerToCook.DecreaseSelectedItemCount(selectedCookableItemIndex, campFireIsOpen);
+            containerCooked.AddItem(cookResult, campfireIsOpen);
+            containerToCook.DecreaseSelectedItemCount(selectedCookableItemIndex, campfireIsOpen);
             return true;
         }
 

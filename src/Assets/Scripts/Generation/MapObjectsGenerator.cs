@@ -238,13 +238,13 @@ public class MapObjectsGenerator
 
     private void SpawnEnemies(int availablePointsOnStart, float[,] noise)
     {
-        int dynamicAvailableNumberOFPoints = 0;
+        int dynamicAvailableNumberOfPoints = 0;
         for (int i = 0; i < biomeAvailablePoints.Length; i++)
         {
-            dynamicAvailableNumberOFPoints += biomeAvailablePoints[i].Count;
+            dynamicAvailableNumberOfPoints += biomeAvailablePoints[i].Count;
         }
 
-        List<Vector2?> availablePointsForZombies = new List<Vector2?>(dynamicAvailableNumberOFPoints);
+        List<Vector2?> availablePointsForZombies = new List<Vector2?>(dynamicAvailableNumberOfPoints);
         float spawnSafeSpaceFromMonsterOnStart = worldGenerator.spawnSafeSpaceFromMonster.radius;
         for (int y = 0; y < biomeAvailablePoints.Length; y++)
         {
@@ -255,7 +255,7 @@ public class MapObjectsGenerator
                     availablePointsForZombies.Add((Vector2)biomeAvailablePoints[y][x]);
                     continue;
                 }
-                dynamicAvailableNumberOFPoints--;
+                dynamicAvailableNumberOfPoints--;
             }
         }
 
@@ -268,7 +268,7 @@ public class MapObjectsGenerator
             var properties = worldGenerator.enemiesToSpawn[i];
             for (int j = 0; j < (int)(availablePointsOnStart * properties.objectsPerOneField); j++)
             {
-                if (dynamicAvailableNumberOFPoints <= 0)
+                if (dynamicAvailableNumberOfPoints <= 0)
                 {
                     break;
                 }
@@ -294,7 +294,7 @@ public class MapObjectsGenerator
                     objectToPlace.transform.position = finalPos;
                 }
                 availablePointsForZombies[randomNumber] = null;
-                dynamicAvailableNumberOFPoints--;
+                dynamicAvailableNumberOfPoints--;
             }
         }
     }

@@ -3,43 +3,43 @@ using UnityEngine;
 public class MeshGenerator
 {
     public static Mesh GenerateChunkMesh(int offsetZ, int offsetX,
-        int mapSize, System.Random random,
-        WorldGenerator.GeneratorProperties proparties, float[,] noiseMapFlat, float[,] noiseMapMountain,
+        int chunkSize, System.Random random,
+        WorldGenerator.GeneratorProperties properties, float[,] noiseMapFlat, float[,] noiseMapMountain,
         AnimationCurve terrainCurve, float radiusFromSpawnNoMountains)
     {
-        int numbOfVertsPerLine = mapSize + 1;
-        var triangles = new int[mapSize * mapSize * 6];
+        int numbOfVertsPerLine = chunkSize + 1;
+        var triangles = new int[chunkSize * chunkSize * 6];
         Vector3[] vertices = new Vector3[numbOfVertsPerLine * numbOfVertsPerLine];
 
         int i = 0;
         int j = 0;
 
-        float offsetXStart = ((mapSize * proparties.tileSize) / (-2));
-        float offsetZStart = ((mapSize * proparties.tileSize) / (-2));
+        float offsetXStart = ((chunkSize * properties.tileSize) / (-2));
+        float offsetZStart = ((chunkSize * properties.tileSize) / (-2));
 
-        var mapCentre = new Vector2(proparties.mapSize / 2, proparties.mapSize / 2);
+        var mapCentre = new Vector2(properties.mapSize / 2, properties.mapSize / 2);
         float spawnSafeSpaceFromObjectsSqrDistance = Mathf.Pow(radiusFromSpawnNoMountains, 2);
         for (int z = 0; z < numbOfVertsPerLine; z++)
         {
             float sqrPowZDistance = Mathf.Pow(z + offsetZ - mapCentre.y, 2);
             for (int x = 0; x < numbOfVertsPerLine; x++)
             {
-                float randomOffsetZ = proparties.tileMaxOffset != 0 ? (float)random.Next((int)(-proparties.tileMaxOffset * 10000), (int)(proparties.tileMaxOffset * 10000)) / 10000 : 0;
-                float randomOffsetX = proparties.tileMaxOffset != 0 ? (float)random.Next((int)(-proparties.tileMaxOffset * 10000), (int)(proparties.tileMaxOffset * 10000)) / 10000 : 0;
+                float randomOffsetZ = properties.tileMaxOffset != 0 ? (float)random.Next((int)(-properties.tileMaxOffset * 10000), (int)(properties.tileMaxOffset * 10000)) / 10000 : 0;
+                float randomOffsetX = properties.tileMaxOffset != 0 ? (float)random.Next((int)(-properties.tileMaxOffset * 10000), (int)(properties.tileMaxOffset * 10000)) / 10000 : 0;
 
-                float yPosition = proparties.yMaxMountain * terrainCurve.Evaluate(noiseMapMountain[z + offsetZ, x + offsetX]);
-                if (yPosition == 0 || !proparties.enableMountains ||
+                float yPosition = properties.yMaxMountain * terrainCurve.Evaluate(noiseMapMountain[z + offsetZ, x + offsetX]);
+                if (yPosition == 0 || !properties.enableMountains ||
                     sqrPowZDistance + Mathf.Pow(x + offsetX - mapCentre.x, 2) < spawnSafeSpaceFromObjectsSqrDistance)
                 {
-                    yPosition = noiseMapFlat[z + offsetZ, x + offsetX] * proparties.yMaxFlatTerrain;
+                    yPosition = noiseMapFlat[z + offsetZ, x + offsetX] * properties.yMaxFlatTerrain;
                 }
 
                 vertices[i] = new Vector3(offsetXStart +
-                                              x * proparties.tileSize + randomOffsetX,
+                                              x * properties.tileSize + randomOffsetX,
                                           yPosition,
                                           offsetZStart +
-                                              z * proparties.tileSize + randomOffsetZ);
-                if (z < mapSize && x < mapSize)
+                                              z * properties.tileSize + randomOffsetZ);
+                if (z < chunkSize && x < chunkSize)
                 {
                     triangles[j] = i;
                     triangles[j + 1] = i + numbOfVertsPerLine;

@@ -34,9 +34,9 @@ public class TreeGenerator
 
         GameObject tree = treeGenerator.CreateBranch();
 
-        var dobot = tree.GetComponent<UnityEngine.AI.NavMeshObstacle>();
+        var navMeshObstacle = tree.GetComponent<UnityEngine.AI.NavMeshObstacle>();
 
-        if (dobot) dobot.radius = treeProperties.widthBegin;
+        if (navMeshObstacle) navMeshObstacle.radius = treeProperties.widthBegin;
         tree.transform.localScale = new Vector3(treeProperties.scaleWidth, treeProperties.scaleHeight, treeProperties.scaleWidth);
         int angle = random.Next(0, treeProperties.rotateTreeNumbOfSteps + 1) * treeProperties.rotateTreeStep + treeProperties.rotateTreeStart;
         tree.transform.rotation = Quaternion.Euler(0, angle, 0);
@@ -68,23 +68,23 @@ public class TreeGenerator
             {
                 MakeBranchFromTrunk(part);
             }
-            MakeVerteciesTriangles(part);
+            MakeVerticesTriangles(part);
             MoveToNextBranchPart(part);
         }
 
         Vector3[] meshVertices = new Vector3[triangles.Length];
-        int[] meshTirangles = new int[triangles.Length];
+        int[] meshTriangles = new int[triangles.Length];
 
-        for (int i = 0; i < meshTirangles.Length; i++)
+        for (int i = 0; i < meshTriangles.Length; i++)
         {
             meshVertices[i] = vertices[triangles[i]];
-            meshTirangles[i] = i;
+            meshTriangles[i] = i;
         }
 
         Mesh mesh = new Mesh()
         {
             vertices = meshVertices,
-            triangles = meshTirangles
+            triangles = meshTriangles
         };
 
         branch.AddComponent<MeshFilter>();
@@ -188,7 +188,7 @@ public class TreeGenerator
         }
     }
 
-    void MakeVerteciesTriangles(int part)
+    void MakeVerticesTriangles(int part)
     {
         Quaternion rotateByAnglePolygon = Quaternion.AngleAxis(anglePolygon, direction);
         Vector3 directionNormalPoint = directionNormal;

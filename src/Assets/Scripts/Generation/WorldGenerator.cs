@@ -283,12 +283,12 @@ public class WorldGenerator : MonoBehaviour
         int sumBiomeSizePriority = 0;
         int[] biomeSizePriority = new int[biomes.Length];
 
-        int clear = 0;
+        int biomeIndex = 0;
         foreach (var biome in biomes)
         {
             sumBiomeSizePriority += biome.sizePriority;
-            biomeSizePriority[clear] = sumBiomeSizePriority;
-            clear++;
+            biomeSizePriority[biomeIndex] = sumBiomeSizePriority;
+            biomeIndex++;
         }
 
         for (int i = 0; i < biomeStartPoints.Length; i++)

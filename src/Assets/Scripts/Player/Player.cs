@@ -11,8 +11,8 @@ public class Player : MonoBehaviour
     public PlayerStats playerStats;
 
     Animator animator;
-    float setTriggetCooldown = 0.3f;
-    float currTriggetCooldown = 0.0f;
+    float setTriggerCooldown = 0.3f;
+    float currTriggerCooldown = 0.0f;
 
     // Start is called before the first frame update
     void Start()
@@ -25,21 +25,21 @@ public class Player : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (currTriggetCooldown >= 0.0f)
+        if (currTriggerCooldown >= 0.0f)
         {
-            currTriggetCooldown -= Time.deltaTime;
+            currTriggerCooldown -= Time.deltaTime;
         }
     }
 
     public bool CanSetTrigger()
     {
-        return currTriggetCooldown <= 0.0f;
+        return currTriggerCooldown <= 0.0f;
     }
 
     public void SetAnimatorTrigger(string trigger)
     {
         animator.SetTrigger(trigger);
-        currTriggetCooldown = setTriggetCooldown;
+        currTriggerCooldown = setTriggerCooldown;
     }
 
     public AnimatorStateInfo GetCurrentAnimatorStateInfo()
@@ -47,9 +47,9 @@ public class Player : MonoBehaviour
         return animator.GetCurrentAnimatorStateInfo(0);
     }
 
-    public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layoutIndex)
+    public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
     {
-        return animator.GetCurrentAnimatorStateInfo(layoutIndex);
+        return animator.GetCurrentAnimatorStateInfo(layerIndex);
     }
 
     public Item GetItemSelectedInToolbar()

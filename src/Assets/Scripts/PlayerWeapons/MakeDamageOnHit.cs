@@ -42,7 +42,7 @@ public class MakeDamageOnHit : MonoBehaviour
         
     }
 
-    void AddColiderToList(Collider toAdd)
+    void AddColliderToList(Collider toAdd)
     {
         hittedColliders.Add(toAdd);
         hittedCollidersCooldown.Add(makeDamageEverySeconds);
@@ -78,7 +78,7 @@ public class MakeDamageOnHit : MonoBehaviour
                 if ((playerTarget == true && unitStats.isPlayer == true) || (enemyTarget == true && unitStats.isPlayer == false))
                 {
                     unitStats.TakeDamage(damage);
-                    AddColiderToList(other);
+                    AddColliderToList(other);
                 }
             }
         }
@@ -98,7 +98,7 @@ public class MakeDamageOnHit : MonoBehaviour
 
                 unitStats.TakeDamage(damage);
 
-                AddColiderToList(other);
+                AddColliderToList(other);
 
                 if (destroyOnTargetHit)
                     Destroy(this.gameObject);

@@ -54,10 +54,10 @@ public class CraftingRecipePanel : MonoBehaviour
 
         foreach (var material in craftingRecipe.materials)
         {
-            var materilaPanel = Instantiate(materialPanelPrefab);
-            materilaPanel.gameObject.transform.parent = materialsHolder.transform;
-            materilaPanel.SetItem(material);
-            craftingMaterials.Add(materilaPanel);
+            var materialPanel = Instantiate(materialPanelPrefab);
+            materialPanel.gameObject.transform.parent = materialsHolder.transform;
+            materialPanel.SetItem(material);
+            craftingMaterials.Add(materialPanel);
         }
     }
 

@@ -82,7 +82,7 @@ public class MapObjectsGenerator
         {
             for (int j = 0; j < biomeAvailablePoints[i].Count; j++)
             {
-                if (biomeAvailablePoints[i][j] != null && Vector2.Distance((Vector2)biomeAvailablePoints[i][j], (Vector2)mapCentre) > spawnSafeSpaceFromObjectsOnStart)
+                if (biomeAvailablePoints[i][j] != null && Vector2.Distance((Vector2)biomeAvailablePoints[i][j], mapCentre) > spawnSafeSpaceFromObjectsOnStart)
                 {
                     availablePoints.Add(biomeAvailablePoints[i][j]);
                     continue;
@@ -227,7 +227,7 @@ public class MapObjectsGenerator
         for (int i = 0; i < availablePoints.Count; i++)
         {
             Vector2? p = availablePoints[i];
-            if (p != null && Vector2.Distance((Vector2)p, (Vector2)mapCentre) > range)
+            if (p != null && Vector2.Distance((Vector2)p, mapCentre) > range)
             {
                 continue;
             }
@@ -250,7 +250,7 @@ public class MapObjectsGenerator
         {
             for (int x = 0; x < biomeAvailablePoints[y].Count; x++)
             {
-                if (biomeAvailablePoints[y][x] != null && !nonBiomeObjectsPoints.Contains((Vector2)biomeAvailablePoints[y][x]) && Vector2.Distance((Vector2)biomeAvailablePoints[y][x], (Vector2)mapCentre) > spawnSafeSpaceFromMonsterOnStart)
+                if (biomeAvailablePoints[y][x] != null && !nonBiomeObjectsPoints.Contains((Vector2)biomeAvailablePoints[y][x]) && Vector2.Distance((Vector2)biomeAvailablePoints[y][x], mapCentre) > spawnSafeSpaceFromMonsterOnStart)
                 {
                     availablePointsForZombies.Add((Vector2)biomeAvailablePoints[y][x]);
                     continue;

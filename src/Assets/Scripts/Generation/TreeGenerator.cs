@@ -30,7 +30,7 @@ public class TreeGenerator
 
     public static GameObject CreateTree(TreeProperties treeProperties, System.Random random, Material material)
     {
-        TreeGenerator treeGenerator = new TreeGenerator(treeProperties, random, material, new Vector3(0, 0, 0), Vector3.up, Vector3.right, treeProperties.widthBegin, 0, true);
+        TreeGenerator treeGenerator = new TreeGenerator(treeProperties, random, material, Vector3.zero, Vector3.up, Vector3.right, treeProperties.widthBegin, 0, true);
 
         GameObject tree = treeGenerator.CreateBranch();
 

@@ -32,8 +32,7 @@ public class SpawnProjectile : MonoBehaviour
                 if (plane.Raycast(ray, out float distance))
                 {
                     var projectile = Instantiate(projectileToSpawn, player.transform.position, Quaternion.identity);
-                    Vector3 z = new Vector3(0, 1, 0);
-                    projectile.transform.position += z;
+                    projectile.transform.position += Vector3.up;
                     var target = ray.GetPoint(distance);
                     projectile.transform.LookAt(new Vector3(target.x, projectile.transform.position.y, target.z));
                     projectile.GetComponent<Projectile>().playerAttack = true;

@@ -21,7 +21,6 @@ public class CampfireUI : MonoBehaviour
 
     public void SetFuelValueText(int fuel, int fuelMax)
     {
-        string text = new System.Text.StringBuilder().Append(fuel).Append(" / ").Append(fuelMax).ToString();
-        fuelText.text = text;
+        fuelText.text = new System.Text.StringBuilder().Append(fuel).Append(" / ").Append(fuelMax).ToString();
     }
 }

@@ -62,7 +62,7 @@ public class Spawner : MonoBehaviour
         zombieToSpawnInWave = numbOfZombiesFirstWave;
 
         // shift to other side
-        spawnPointShift = new Vector3(1f, 0f, 0f) * 2f;
+        spawnPointShift = Vector3.right * 2f;
 
         StartCoroutine("SpawnWave");
     }

@@ -20,7 +20,7 @@ public class SpawningPlatform : MonoBehaviour
     /// </summary>
     public void SetPositionAndSize(int mapSize)
     {
-        Vector3 dir = new Vector3(0f, 0f, 0f);
+        Vector3 dir = Vector3.zero;
         switch (direction)
         {
             case Direction.N:
@@ -42,7 +42,6 @@ public class SpawningPlatform : MonoBehaviour
 
         // scaling to bounding walls
         float newSize = 2f + (float)(mapSize / 10.0);
-        var newSclae = new Vector3(newSize, 1, 1);
-        transform.localScale = newSclae;
+        transform.localScale = new Vector3(newSize, 1, 1);
     }
 }

@@ -210,7 +210,7 @@ public class ZombieMovementController : MonoBehaviour
         {
             if (goToMiddle)
             {
-                newDestination = new Vector3(0, 0, 0);
+                newDestination = Vector3.zero;
             }
         }
         else

@@ -6,8 +6,8 @@ using Xunit;
 
 public class WorldGenerationTests
 {
-    private static List<Vector3> Positions(string group) =>
-        Play.Find("World").transform.Cast<Transform>().Where(t => t.name == group)
+    private static List<Vector3> Positions(string group, GameObject world = null) =>
+        (world ?? Play.Find("World")).transform.Cast<Transform>().Where(t => t.name == group)
             .SelectMany(t => t.Cast<Transform>()).Select(t => t.position).ToList();
 
     private static float Flat(Vector3 p) => new Vector2(p.x, p.z).magnitude;
@@ -38,7 +38,7 @@ public class WorldGenerationTests
         WorldGenerator generator = Play.Find("World").GetComponent<WorldGenerator>();
         WorldGenerator copy = UnityEngine.Object.Instantiate(generator);
         Engine.Step();
-        Assert.Equal(trees, copy.transform.Cast<Transform>().Where(t => t.name == "Trees").SelectMany(t => t.Cast<Transform>()).Select(t => t.position));
+        Assert.Equal(trees, Positions("Trees", copy.gameObject));
         UnityEngine.Object.Destroy(copy.gameObject);
 
         generator.seed = 7;
